@@ -8,7 +8,6 @@ using SynapseGaming.LightingSystem.Rendering;
 using DPSF;
 using DPSF.ParticleSystems;
 
-using Arcadecraft.Util;
 
 namespace Arcadecraft
 {

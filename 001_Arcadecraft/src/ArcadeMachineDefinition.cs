@@ -1,15 +1,12 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using DPSF;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Shadows;
 using SkinnedModel;
 
 namespace Arcadecraft
@@ -157,7 +154,10 @@ namespace Arcadecraft
             ARCADE_MACHINE_GENRE_POPMACHINE,
             ARCADE_MACHINE_GENRE_CHRISTMAS_TREE,
             ARCADE_MACHINE_GENRE_PINBALL_MACHINE,
-            Count
+            Count,
+            // No machine has these genres: the loops over the genres that skip them skip nothing.
+            GENRES_STRATEGY,
+            MusicAndRhythm
         };
 
         /// <summary>

@@ -1,23 +1,14 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor_Support;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Effects.Renderers;
-using SynapseGaming.LightingSystem.Effects.Techniques;
-using SynapseGaming.LightingSystem.Input;
 using SynapseGaming.LightingSystem.Lights;
-using SynapseGaming.LightingSystem.Shadows;
-using SynapseGaming.LightingSystem.Helpers;
-using SynapseGaming.LightingSystem.Animation;
 using DPSF;
 using DPSF.ParticleSystems;
 using System;
@@ -113,8 +104,8 @@ namespace Arcadecraft
 		public bool mMachineAvailableForGameCollector = true;
 		public bool mHasExpired = false;
 
-        public int mAvatarIndex_Player1 = AvatarManager.INVALID_AVATAR_INDEX;
-		public int mAvatarIndex_Player2 = AvatarManager.INVALID_AVATAR_INDEX;
+        public int mAvatarIndex_Player1 = AvatarManagerBase.INVALID_AVATAR_INDEX;
+		public int mAvatarIndex_Player2 = AvatarManagerBase.INVALID_AVATAR_INDEX;
 		public TimeSpan mAvatarCoolOffPeriod = TimeSpan.Zero;
 
 		private const float MIN_CUSTOM_AUDIO_EFFECT_DELAY = 10.0f;
@@ -170,8 +161,8 @@ namespace Arcadecraft
 			LoadContent(arcadecraft_game, sceneinterface, worldmatrix); // load content before diabling, which calls DisableObject_EmmisiveMap()
 			Disable();
 
-			mAvatarIndex_Player1 = AvatarManager.INVALID_AVATAR_INDEX;
-			mAvatarIndex_Player2 = AvatarManager.INVALID_AVATAR_INDEX;
+			mAvatarIndex_Player1 = AvatarManagerBase.INVALID_AVATAR_INDEX;
+			mAvatarIndex_Player2 = AvatarManagerBase.INVALID_AVATAR_INDEX;
 			ResetMachinesCoolOffPeriod();
 
 			GetMachinesUnderShadow(sceneinterface, worldmatrix);
@@ -306,7 +297,7 @@ namespace Arcadecraft
 		private void GetShadowCasterForThisMachine(SynapseGaming.LightingSystem.Core.SceneInterface sceneinterface, Matrix worldmatrix)
 		{
 			string mesh_name = "Shadow" + mFakeCompanyName;
-			if (mType == ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP || 
+			if (mType == ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP_1_PLAYER || 
 				mType == ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP_2_PLAYER_SIMULTANEOUS)
 			{
 				if (mFakeGameTitle == "Orbitron")
@@ -813,8 +804,8 @@ namespace Arcadecraft
 		{
 			// Resetting both avatar slots and the cool-off period here keeps stale avatar indices
 			// from surviving a new or resumed game.
-			mAvatarIndex_Player1 = AvatarManager.INVALID_AVATAR_INDEX; // have to do this in Game_StartNewOrResume() instead because of the order this and SetDefaultObjectVisibilityOptions() are called
-			mAvatarIndex_Player2 = AvatarManager.INVALID_AVATAR_INDEX;
+			mAvatarIndex_Player1 = AvatarManagerBase.INVALID_AVATAR_INDEX; // have to do this in Game_StartNewOrResume() instead because of the order this and SetDefaultObjectVisibilityOptions() are called
+			mAvatarIndex_Player2 = AvatarManagerBase.INVALID_AVATAR_INDEX;
 			ResetMachinesCoolOffPeriod();
 			mCustomAudioEffectTimer = TimeSpan.FromSeconds(RNG.GetRandomFloat(MIN_CUSTOM_AUDIO_EFFECT_DELAY, MAX_CUSTOM_AUDIO_EFFECT_DELAY));
 		}
@@ -974,8 +965,8 @@ namespace Arcadecraft
 				mChairRight_OFF.Visibility = ObjectVisibility.Skip;
 			}
 
-            mAvatarIndex_Player1 = AvatarManager.INVALID_AVATAR_INDEX;
-            mAvatarIndex_Player2 = AvatarManager.INVALID_AVATAR_INDEX;
+            mAvatarIndex_Player1 = AvatarManagerBase.INVALID_AVATAR_INDEX;
+            mAvatarIndex_Player2 = AvatarManagerBase.INVALID_AVATAR_INDEX;
 
             if (mUnderShadow != null)
             {
@@ -1449,11 +1440,11 @@ namespace Arcadecraft
 			{
 				if (CanMachineSupportTwoAvatars())
 				{
-					result = (mAvatarIndex_Player1 == AvatarManager.INVALID_AVATAR_INDEX || mAvatarIndex_Player2 == AvatarManager.INVALID_AVATAR_INDEX);
+					result = (mAvatarIndex_Player1 == AvatarManagerBase.INVALID_AVATAR_INDEX || mAvatarIndex_Player2 == AvatarManagerBase.INVALID_AVATAR_INDEX);
 				}
 				else
 				{
-					result = (mAvatarIndex_Player1 == AvatarManager.INVALID_AVATAR_INDEX);
+					result = (mAvatarIndex_Player1 == AvatarManagerBase.INVALID_AVATAR_INDEX);
 				}
 			}
 
@@ -1463,7 +1454,7 @@ namespace Arcadecraft
 		public bool DoesMachineHaveSuperGamerAttached()
 		{
 			int super_gamer_index = ArcadecraftGame.GetSuperGamerAvatarIndex();
-			if (super_gamer_index == AvatarManager.INVALID_AVATAR_INDEX)
+			if (super_gamer_index == AvatarManagerBase.INVALID_AVATAR_INDEX)
 			{
 				return (false);
 			}
@@ -1481,14 +1472,14 @@ namespace Arcadecraft
 		/// </summary>
 		public bool DoesMachineHaveAngryGamerAttached()
 		{
-			if (mAvatarIndex_Player1 != AvatarManager.INVALID_AVATAR_INDEX)
+			if (mAvatarIndex_Player1 != AvatarManagerBase.INVALID_AVATAR_INDEX)
 			{
 				if (ArcadecraftGame.GetAvatarInfo(mAvatarIndex_Player1).mIsAngryGamer)
 				{
 					return (true);
 				}
 			}
-			else if (mAvatarIndex_Player2 != AvatarManager.INVALID_AVATAR_INDEX)
+			else if (mAvatarIndex_Player2 != AvatarManagerBase.INVALID_AVATAR_INDEX)
 			{
 				if (ArcadecraftGame.GetAvatarInfo(mAvatarIndex_Player2).mIsAngryGamer)
 				{
@@ -1520,12 +1511,12 @@ namespace Arcadecraft
 			bool avatar_disabled = false;
 			if (mAvatarIndex_Player1 == avatar_index)
 			{
-				mAvatarIndex_Player1 = AvatarManager.INVALID_AVATAR_INDEX;
+				mAvatarIndex_Player1 = AvatarManagerBase.INVALID_AVATAR_INDEX;
 				avatar_disabled = true;
 			}
 			else if (mAvatarIndex_Player2 == avatar_index)
 			{
-				mAvatarIndex_Player2 = AvatarManager.INVALID_AVATAR_INDEX;
+				mAvatarIndex_Player2 = AvatarManagerBase.INVALID_AVATAR_INDEX;
 				avatar_disabled = true;
 			}
 

@@ -3,20 +3,16 @@ using System.Linq;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Lights;
-using SynapseGaming.LightingSystem.Shadows;
 
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Collision;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Arcadecraft;
 using EasyStorage;
 
-using SynapseGaming.LightingSystem.Effects.Passes;
 using DPSF;
 using DPSF.ParticleSystems;
-using ParticleHelper;
 using Microsoft.Xna.Framework.Audio;
 using FirebaseEncryptionLib;
 

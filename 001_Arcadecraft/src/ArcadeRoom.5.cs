@@ -2,30 +2,19 @@ using System;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Shadows;
 using SynapseGaming.LightingSystem.Lights;
 using System.Windows.Forms;
-using SynapseGaming.LightingSystem.Editor_Supplement.Prop_Editing;
-using SynapseGaming.LightingSystem.Editor_Supplement.Files;
-using SynapseGaming.LightingSystem.Editor_Supplement;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using DPSF;
-using Microsoft.Xna.Framework.GamerServices;
-using SynapseGaming.LightingSystem.Physics;
 using System.Runtime.Serialization.Formatters.Binary;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Media;
 using EasyStorage;
 using System.Windows;
-using Microsoft.Xna.Framework.Graphics.PackedVector;
-using CommunityExpress;
-using SynapseGaming.LightingSystem;
  
 
-using SynapseGaming.LightingSystem.Physics;
-using SynapseGaming.LightingSystem.Animation;
 using SynapseGaming.LightingSystem.Rendering;
 using Microsoft.Xna.Framework;
 using SynapseGaming.LightingSystem.Core;
@@ -34,8 +23,6 @@ using SynapseGaming.LightingSystem.Core;
 
 
 using Microsoft.Xna.Framework.Input;
-using SynapseGaming.LightingSystem.Serializers;
-using SynapseGaming.LightingSystem.Utilities;
 
 
 namespace Arcadecraft
@@ -62,7 +49,7 @@ namespace Arcadecraft
                 return;
             }
 
-            if ((this.mArcadeMachines[machne_index].Get_mType() != ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP)
+            if ((this.mArcadeMachines[machne_index].Get_mType() != ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP_1_PLAYER)
                 &&
                 (this.mArcadeMachines[machne_index].Get_mType() != ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP_2_PLAYER_SIMULTANEOUS))
             {

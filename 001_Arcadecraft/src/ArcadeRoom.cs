@@ -14,14 +14,6 @@ namespace Arcadecraft
 {
     public partial class ArcadeRoom : ObjectEntity
     {
-        public enum Actions
-        {
-            ARCADE_ROOM_STATE_NOT_IN_ARCADE,
-            ARCADE_ROOM_STATE_WATCHING_SIM_AND_NOT_EDITING_MACHINE,
-            ARCADE_ROOM_STATE_SIM_IS_PAUSED_CURRENTLY_EDITING,
-            ARCADE_ROOM_STATE_EDITING_ARCADE_MACHINE,
-        };
-
         public const int INVALID_GRID_SELECTOR_INDEX = -1;
         private const int MAX_DOLLAR_SIGN_MODELS = 4;
         private const int MAX_CLASSIC_SIGN_MODELS = 4;

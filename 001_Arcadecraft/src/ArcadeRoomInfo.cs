@@ -1,16 +1,11 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Editor.Controls;
-using SynapseGaming.LightingSystem.Effects.Techniques;
-using SynapseGaming.LightingSystem.PortalFramework;
 using SynapseGaming.LightingSystem.Rendering;
 
 namespace Arcadecraft
@@ -552,9 +547,9 @@ namespace Arcadecraft
         {
             float popularity_increases = 0.0f;
 
-            // Each genre on the floor adds 0.085, except strategy, which is skipped. For example,
-            // four qualifying genres give 0.34.
-            for (int index = 0; index < (int)ArcadeMachineDefinition.eGenres.GENRES_COUNT; index++)
+            // Each genre on the floor adds 0.085 (no genre is strategy, so none is skipped). For
+            // example, four qualifying genres give 0.34.
+            for (int index = 0; index < (int)ArcadeMachineDefinition.eGenres.Count; index++)
             {
                 if (index == (int)ArcadeMachineDefinition.eGenres.GENRES_STRATEGY)  //this doesn't count towards anything
                 {

@@ -393,7 +393,7 @@ namespace Arcadecraft
             sprite_batch.DrawString(mFontToUse, str, pos, color);
 
             int y = DETAILS_GENRE_INFO_Y;
-            // Twelve genre slots are visited, with MusicAndRhythm skipped, so eleven rows are
+            // Twelve genre slots are visited and, as none is MusicAndRhythm, twelve rows are
             // drawn. The row index is also cast to eGenres and used into Genres_Str, so the loop
             // bound must stay within both the enum and the string table.
             for (int index = 0; index < 12; ++index)

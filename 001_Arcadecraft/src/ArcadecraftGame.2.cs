@@ -8,14 +8,10 @@ using Microsoft.Xna.Framework.Graphics;
 using DPSF;
 using DPSF.ParticleSystems;
 
-using IAmAGhost.GhostEditor.Project_Tools;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Handlers;
-using SynapseGaming.LightingSystem.Editor;
 
-using ClassDictionary;
 using EasyStorage;
 
 namespace Arcadecraft

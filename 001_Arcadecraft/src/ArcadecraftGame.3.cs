@@ -6,21 +6,16 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 using EasyStorage;
 
 using System.IO.Compression;
 
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Animation;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Particles;
 using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Core;
 
@@ -28,7 +23,6 @@ using SkinnedModel;
 
 using CommunityExpressNS;
 
-using ExceptionReporting;
 #endregion
 
 
@@ -408,7 +402,7 @@ namespace Arcadecraft
             #region Garbage Collection - Overtimes Interaction Checker
             if (gUSE_EVDETIXS_STUFF)
             {
-                ViewportAdapter the_adapter = GetViewPort();
+                Viewport the_adapter = GetViewPort();
             }
             #endregion
 

@@ -5,18 +5,12 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
-using Microsoft.Xna.Framework.Graphics.PackedVector; //Vertex structure include
-using Microsoft.Xna.Framework.Input.Touch;
 using EasyStorage;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Culling;
-using CommunityExpress;
 using DPSF;
 using DPSF.ParticleSystems;
 using FirebaseEncryptionLib;

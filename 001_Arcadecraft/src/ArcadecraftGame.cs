@@ -5,9 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Effects.Deferred;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Shadows;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
@@ -17,7 +15,7 @@ using CommunityExpressNS;
 using Microsoft.Win32;
 using DPSF;
 using DPSF.ParticleSystems;
-using FirebaseEncryption;
+using FirebaseEncryptionLib;
 
 namespace Arcadecraft
 {
@@ -411,12 +409,7 @@ namespace Arcadecraft
 		//-------------------------------
 		// User Preferences
 		//-------------------------------
-		public struct tUserPreferences
-		{
-			//	Videos stuff
-			public int mVideoOption;				//	What VideoMode of the 30 are we selected.
-			public bool mFullscreen;				//	Are we in fullscreen?  or window mode?
-		} public tUserPreferences mUserPreferences;
+		public tUserPreferences mUserPreferences;
 		
 
 		//-------------------------------
@@ -676,11 +669,6 @@ namespace Arcadecraft
 
 
 		// Bookkeeper messages
-		public class tBookkeeperDialog_Queue
-		{
-			public int mGameState;
-			public BookKeeper.eTextMessages mBookkeeperMessage;
-		}
 		public List<tBookkeeperDialog_Queue> mBookkeeperDialog_Queue;
 
 		/// <summary>
@@ -759,6 +747,50 @@ namespace Arcadecraft
 		
 		
 		
+		
+		/// <summary>
+		/// Sets up the graphics device (1280x720, full screen unless forceWindowedMode), the
+		/// content root, the SunBurn objects and Steam, then the managers (ResetOnFreshBoot reads
+		/// CE_SDK, so Steam comes first), and the fields the game only ever reads.
+		/// </summary>
+		public ArcadecraftGame( bool forceWindowedMode )
+		{
+			Window.Title = PROJECT_TITLE;
+			
+			mGraphics = new GraphicsDeviceManager( this );
+			mGraphics.PreparingDeviceSettings += PrepareDeviceSettings;
+			mGraphics.PreferredBackBufferWidth = DEFAULT_SCREEN_SIZE_HORIZONTAL;
+			mGraphics.PreferredBackBufferHeight = DEFAULT_SCREEN_SIZE_VERTICAL;
+			mGraphics.IsFullScreen = !forceWindowedMode;
+			gScreenSize_Width = DEFAULT_SCREEN_SIZE_HORIZONTAL;
+			gScreenSize_Height = DEFAULT_SCREEN_SIZE_VERTICAL;
+			SCREEN_WIDTH_CENTER = gScreenSize_Width / 2;
+			SCREEN_HEIGHT_CENTER = gScreenSize_Height / 2;
+			
+			Content.RootDirectory = CONTENT_ROOT_DIRECTORY;
+			
+			mSunBurnCoreSystem = new SunBurnCoreSystem( Services, Content );
+			mSceneInterface = new SceneInterface( mGraphics );
+			mSceneState = new SceneState();
+			mFrameBuffers = new FrameBuffers( mGraphics, DetailPreference.High, DetailPreference.Medium );
+			mPreferences = new SystemPreferences();
+			mSplashScreenGameComponent = new SplashScreenGameComponent( this );
+			Components.Add( mSplashScreenGameComponent );
+			
+			mTrialModeTimer = new Stopwatch();
+			mLetterSlots_Outside = new SceneObject[ 10 ];
+			mLetterSlots_Inside = new SceneObject[ 10 ];
+			mMessageBox_Queue = new List<tMessageBox_Queue>();
+			mBookkeeperDialog_Queue = new List<tBookkeeperDialog_Queue>();
+			msBACKGROUND_COLOR = Color.Black;
+			gConsolePrint_String = "";
+			mShowDeferredMessage_MachineUnlocked = "";
+			
+			CE_SDK = CommunityExpress.Instance;
+			Init_CESDK();
+			
+			ResetOnFreshBoot();
+		}
 		
 		/// <summary>
 		/// Builds the managers and screens in a fixed order, each constructed then handed this game

@@ -3,7 +3,6 @@ using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -16,30 +15,6 @@ namespace Arcadecraft
 	/// </summary>
 	public partial class ArcadecraftGame : Game
 	{		
-		/// <summary>
-		/// Sequential layout keeps the fields in declared order so the struct matches a native
-		/// layout field for field. cbSize is expected to hold the struct's byte size, which is 24
-		/// here.
-		/// </summary>
-		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-		public struct FILTERKEY {
-  			public uint cbSize;
-  			public uint dwFlags;
-  			public uint iWaitMSec;
-  			public uint iDelayMSec;
-  			public uint iRepeatMSec;
-  			public uint iBounceMSec;
-		}
-
-		/// <summary>
-		/// Same layout rule as FILTERKEY: two uints, so cbSize would be 8.
-		/// </summary>
-		[StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
-		public struct SKEY {
-  			public uint cbSize;
-  			public uint dwFlags;
-		}
-
 		/// <summary>
 		/// INVALID is first so a default-initialised chapter is zero and reads as invalid. Count
 		/// must stay last so it equals the number of real entries, and new chapters go above it.

@@ -346,7 +346,7 @@ public class AvatarManagerBase
         }
 
         //  don't update the avatars on the main menu or press-start screen, or while exiting
-        if(  this.ArcadecraftGame.GetGameState() == ArcadecraftGame.Actions.GAMESTATE_MENU_MAIN || this.ArcadecraftGame.GetGameState() == ArcadecraftGame.Actions.GAMESTATE_PRESS_START_SCREEN || this.ArcadecraftGame.mGameIsExiting == true )
+        if(  this.ArcadecraftGame.GetGameState() == ArcadecraftGame.Actions.GAMESTATE_MAIN_MENU || this.ArcadecraftGame.GetGameState() == ArcadecraftGame.Actions.GAMESTATE_PRESS_START_SCREEN || this.ArcadecraftGame.mGameIsExiting == true )
         {
             return; //  avatars are either not loaded yet.. or we don't want to update them yet
         }
@@ -578,9 +578,9 @@ public class AvatarManagerBase
         bool is_angry_gamer_avatar = false;
 
         // The room returns the machine index, or INVALID_AVATAR_INDEX when no machine has a free
-        // spot, together with the position, facing and grid sizes through the out parameters.
-        int machine_index = this.ArcadecraftGame.FindArcadeMachineThatCanSupportAnAvatar( player_machine_index_to_start_with, out position, out rotation, out facing_wall_type_x, out height, out width,
-                                                                    out height2, out width2, is_this_an_angry_gamer, is_angry_gamer_avatar );
+        // spot, together with the position, facing and grid sizes through the ref parameters.
+        int machine_index = this.ArcadecraftGame.FindArcadeMachineThatCanSupportAnAvatar( player_machine_index_to_start_with, ref position, ref rotation, ref facing_wall_type_x, ref height, ref width,
+                                                                    ref height2, ref width2, is_this_an_angry_gamer, is_angry_gamer_avatar );
         if( machine_index != INVALID_AVATAR_INDEX )
         {
             // Enable resets the timers, text and angry flags, so the fields set below have to come
@@ -607,7 +607,7 @@ public class AvatarManagerBase
             }
             else
             {
-                avatar.mWordBubbleText = mWordBubbles.GetWordBubbleText( avatar_index, machine_index, out avatar.mWordBubbleTextColor );
+                avatar.mWordBubbleText = mWordBubbles.GetWordBubbleText( avatar_index, machine_index, ref avatar.mWordBubbleTextColor );
             }
 
 
@@ -1127,8 +1127,8 @@ public class AvatarManagerBase
             {
                 // The same false flag is passed for both angry-gamer arguments, so the super gamer
                 // is placed as a normal customer.
-                int machine_index = this.ArcadecraftGame.FindArcadeMachineThatCanSupportAnAvatar( super_gamer_machine_index, out position, out rotation, out facing_wall_type_x, out height, out width,
-                                                                out height2, out width2, is_angry_gamer_avatar, is_angry_gamer_avatar );
+                int machine_index = this.ArcadecraftGame.FindArcadeMachineThatCanSupportAnAvatar( super_gamer_machine_index, ref position, ref rotation, ref facing_wall_type_x, ref height, ref width,
+                                                                ref height2, ref width2, is_angry_gamer_avatar, is_angry_gamer_avatar );
                 // The super gamer only plays if the room gives back exactly the machine he asked
                 // for. Any other result leaves him inactive and returns false.
                 if( machine_index == super_gamer_machine_index )
@@ -1146,7 +1146,7 @@ public class AvatarManagerBase
                     SetAvatarPositionAndRotation( custom_model_avatar_index, avatar.mPosition, avatar.mRotation );
 
                     avatar.mTimeUntilWordBubbleActive = TimeSpan.FromSeconds( 1.0f );
-                    avatar.mWordBubbleText = mWordBubbles.GetWordBubbleText( custom_model_avatar_index, machine_index, out avatar.mWordBubbleTextColor );
+                    avatar.mWordBubbleText = mWordBubbles.GetWordBubbleText( custom_model_avatar_index, machine_index, ref avatar.mWordBubbleTextColor );
 
                     mAvatars[ custom_model_avatar_index ] = avatar;
 

@@ -48,7 +48,7 @@ namespace Arcadecraft
             Reset();
 
             // The debug camera slots start at zero. They are filled in elsewhere.
-            for (int i = 0; i < (int)eDebugCameras.count; ++i) {
+            for (int i = 0; i < ArcadecraftGame.MAX_DEBUG_CAMERAS; ++i) {
                 mDebugCameras[i].Init();
             }
         }
@@ -1339,7 +1339,7 @@ graphics, SpriteBatch
             mCameraUpDownPanningOffset = 0.0f;
 
     #region DEBUG_CAMERAS
-        public tDebugCameraInfo[] mDebugCameras = new tDebugCameraInfo[(int)eDebugCameras.count];
+        public tDebugCameraInfo[] mDebugCameras = new tDebugCameraInfo[ArcadecraftGame.MAX_DEBUG_CAMERAS];
     #endregion
 
     #region MAIN_MENU_CAMERAS

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 
-using CommunityExpress;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;

@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Media;
 
 using DPSF;
 using DPSF.ParticleSystems;
-using DPSF.ParticleInitializers;
 
 namespace Arcadecraft
 {

@@ -263,7 +263,7 @@ namespace Arcadecraft
             this.ArcadecraftGame.DrawStringWithShadow(sprite_batch, font, right_text, new Vector2(xPos, yPos), Color.White);
 
             // Shown as "v" + major + "." + minor, for example v1.2.
-            string version_number = "v" + ArcadecraftGame.VERSION_NUMBER_MAJOR + "." + ArcadecraftGame.VERSION_NUMBER_MINOR;
+            string version_number = "v" + ArcadecraftGame.ARCADECRAFT_MAJOR_VERSION + "." + ArcadecraftGame.ARCADECRAFT_MINOR_VERSION;
             Vector2 measured_string_size;
             bool right_align_text = true;
 

@@ -545,7 +545,7 @@ namespace Arcadecraft
               {
                   // Widget indexes 0 to N-1 stand for the items; slots from the item count up to
                   // the GUI maximum are disabled so they can't be clicked.
-                  for (int index=mPillars.mNumItemsAvailable; index<GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index=mPillars.mNumItemsAvailable; index<CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -553,7 +553,7 @@ namespace Arcadecraft
 
               if (mCurrentCustomize_Option == eCustomizeOptions.CUSTOMIZE_OPTIONS__FLOORS)
               {
-                  for (int index = mFloors.mNumItemsAvailable; index < GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index = mFloors.mNumItemsAvailable; index < CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -561,7 +561,7 @@ namespace Arcadecraft
 
               if (mCurrentCustomize_Option == eCustomizeOptions.CUSTOMIZE_OPTIONS__WALLS)
               {
-                  for (int index = mWalls.mNumItemsAvailable; index < GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index = mWalls.mNumItemsAvailable; index < CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -569,7 +569,7 @@ namespace Arcadecraft
 
               if (mCurrentCustomize_Option == eCustomizeOptions.CUSTOMIZE_OPTIONS__GRAPHICS)
               {
-                  for (int index = mGraphics.mNumItemsAvailable; index < GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index = mGraphics.mNumItemsAvailable; index < CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -577,7 +577,7 @@ namespace Arcadecraft
 
               if (mCurrentCustomize_Option == eCustomizeOptions.CUSTOMIZE_OPTIONS__NEON)
               {
-                  for (int index = mNeon.mNumItemsAvailable; index < GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index = mNeon.mNumItemsAvailable; index < CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -585,7 +585,7 @@ namespace Arcadecraft
 
               if (mCurrentCustomize_Option == eCustomizeOptions.CUSTOMIZE_OPTIONS__POWER)
               {
-                  for (int index = mPower.mNumItemsAvailable; index < GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index = mPower.mNumItemsAvailable; index < CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -593,7 +593,7 @@ namespace Arcadecraft
 
               if (mCurrentCustomize_Option == eCustomizeOptions.CUSTOMIZE_OPTIONS__SEASONAL)
               {
-                  for (int index = mSeasonal.mNumItemsAvailable; index < GUIManager.MAX_ITEMS_PER_OPTION; index++)
+                  for (int index = mSeasonal.mNumItemsAvailable; index < CustomizeArcade.MAX_ITEMS_PER_OPTION; index++)
                   {
                       this.ArcadecraftGame.mGUIManager.SetEnableStateForWidget(index, false);
                   }
@@ -1103,7 +1103,7 @@ namespace Arcadecraft
           }
           else if (this.ArcadecraftGame.KeyWasJustPressed(this.ArcadecraftGame.mFeaturesInterface.mFeaturesInterface_Buy.mKey) ||
                    this.ArcadecraftGame.ButtonWasJustPressed(this.ArcadecraftGame.mFeaturesInterface.mFeaturesInterface_Buy.mButton) ||
-                   (this.ArcadecraftGame.GetLastWidgetClicked() != GUIManager.INVALID_MENU_OPTION && this.ArcadecraftGame.IsInitialMouseClick() == true)
+                   (this.ArcadecraftGame.GetLastWidgetClicked() != GUIManager.INVALID_WIDGET_INDEX && this.ArcadecraftGame.IsInitialMouseClick() == true)
                   )
           {
               this.ArcadecraftGame.mcAudioManager.Play3DCue("OptionSelection", this.ArcadecraftGame.GetAudioCameraObject());
@@ -1257,7 +1257,7 @@ namespace Arcadecraft
           }
           else if (this.ArcadecraftGame.KeyWasJustPressed(this.ArcadecraftGame.mFeaturesInterface.mFeaturesInterface_Buy.mKey) ||
                    this.ArcadecraftGame.ButtonWasJustPressed(this.ArcadecraftGame.mFeaturesInterface.mFeaturesInterface_Buy.mButton) ||
-                   (this.ArcadecraftGame.GetLastWidgetClicked() != GUIManager.INVALID_MENU_OPTION && this.ArcadecraftGame.IsInitialMouseClick() == true)
+                   (this.ArcadecraftGame.GetLastWidgetClicked() != GUIManager.INVALID_WIDGET_INDEX && this.ArcadecraftGame.IsInitialMouseClick() == true)
                   )
           {
               //a touch screen needs to have its queue flush so we don't have unused inputs
@@ -1332,7 +1332,7 @@ namespace Arcadecraft
                                       int return_next_available_index     = -1;
                                       float return_machine_x              = 0.0f;
                                       float return_machine_d              = 0.0f;
-                                      bool user_can_buy                   = mStoreManager.DoesUserHaveEnoughMoneyAndSpaceInStorageToBuyGame(game_time, machine_def, item_cost, out return_arcade_machine_index, out return_next_available_index, out return_machine_x, out return_machine_d);
+                                      bool user_can_buy                   = mStoreManager.DoesUserHaveEnoughMoneyAndSpaceInStorageToBuyGame(game_time, machine_def, item_cost, ref return_arcade_machine_index, ref return_next_available_index, ref return_machine_x, ref return_machine_d);
                                       // Returning here skips the confirmation with no message from
                                       // this class; any feedback comes from the store manager's
                                       // check.

@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Input.Touch;
 
 namespace Arcadecraft{
     
@@ -1576,42 +1575,42 @@ namespace Arcadecraft{
                     }
                     else if (OPTION__TRIGGER_MILESTONE_1 == mCurrentDebugPage.mCurrentLine)
                     {
-                        ArcadecraftGame.DEBUG_TriggerAchievement(ArcadecraftGame.eMilestones.MILESTONE__1__HOARDER);
+                        ArcadecraftGame.DEBUG_TriggerAchievement((int)AchievementManager.eAchievementType.ACHIEVEMENT_TYPE__MILESTONE_1);
 
                         // Disable Debug Menu
                         Toggle();
                     }
                     else if (OPTION__TRIGGER_MILESTONE_2 == mCurrentDebugPage.mCurrentLine)
                     {
-                        ArcadecraftGame.DEBUG_TriggerAchievement(ArcadecraftGame.eMilestones.MILESTONE__2__GRAY_MARKET);
+                        ArcadecraftGame.DEBUG_TriggerAchievement((int)AchievementManager.eAchievementType.ACHIEVEMENT_TYPE__MILESTONE_2);
 
                         // Disable Debug Menu
                         Toggle();
                     }
                     else if (OPTION__TRIGGER_MILESTONE_3 == mCurrentDebugPage.mCurrentLine)
                     {
-                        ArcadecraftGame.DEBUG_TriggerAchievement(ArcadecraftGame.eMilestones.MILESTONE__3__POP_TRILOGY);
+                        ArcadecraftGame.DEBUG_TriggerAchievement((int)AchievementManager.eAchievementType.ACHIEVEMENT_TYPE__MILESTONE_3);
 
                         // Disable Debug Menu
                         Toggle();
                     }
                     else if (OPTION__TRIGGER_MILESTONE_4 == mCurrentDebugPage.mCurrentLine)
                     {
-                        ArcadecraftGame.DEBUG_TriggerAchievement(ArcadecraftGame.eMilestones.MILESTONE__4__DECK_IT_OUT);
+                        ArcadecraftGame.DEBUG_TriggerAchievement((int)AchievementManager.eAchievementType.ACHIEVEMENT_TYPE__MILESTONE_4);
 
                         // Disable Debug Menu
                         Toggle();
                     }
                     else if (OPTION__TRIGGER_MILESTONE_5 == mCurrentDebugPage.mCurrentLine)
                     {
-                        ArcadecraftGame.DEBUG_TriggerAchievement(ArcadecraftGame.eMilestones.MILESTONE__5__GOLDEN_AGE);
+                        ArcadecraftGame.DEBUG_TriggerAchievement((int)AchievementManager.eAchievementType.ACHIEVEMENT_TYPE__MILESTONE_5);
 
                         // Disable Debug Menu
                         Toggle();
                     }
                     else if (OPTION__TRIGGER_MILESTONE_6 == mCurrentDebugPage.mCurrentLine)
                     {
-                        ArcadecraftGame.DEBUG_TriggerAchievement(ArcadecraftGame.eMilestones.MILESTONE__6__POINTS_SPREAD);
+                        ArcadecraftGame.DEBUG_TriggerAchievement((int)AchievementManager.eAchievementType.ACHIEVEMENT_TYPE__MILESTONE_6);
 
                         // Disable Debug Menu
                         Toggle();

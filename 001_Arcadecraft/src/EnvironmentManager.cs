@@ -12,7 +12,6 @@ using Microsoft.Xna.Framework.Media;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
 using DPSF;
-using DPSF.DPSFPresets;
 using SkinnedModel;
 
 namespace Arcadecraft

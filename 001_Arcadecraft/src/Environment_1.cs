@@ -65,7 +65,7 @@ namespace Arcadecraft
             {
                 // These one-letter aliases exist only to keep the table below readable. Each one
                 // stands for the GridSelector cell type it is assigned.
-                const GridSelector.eGridType R = GridSelector.eGridType.GRID_TYPE__ARCADE_ROOM;
+                const GridSelector.eGridType R = GridSelector.eGridType.GRID_TYPE__EMPTY;
                 const GridSelector.eGridType W = GridSelector.eGridType.GRID_TYPE__WALL;
                 const GridSelector.eGridType S = GridSelector.eGridType.GRID_TYPE__STORAGE;
                 const GridSelector.eGridType M = GridSelector.eGridType.GRID_TYPE__MOVE_IN_PROGRESS;
@@ -517,7 +517,7 @@ namespace Arcadecraft
                         for (int w = 0; w < iWidth; w++)
                         {
                             //For the Grid Locations
-                            if(this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[h, w] == GridSelector.eGridType.GRID_TYPE__ARCADE_ROOM ||
+                            if(this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[h, w] == GridSelector.eGridType.GRID_TYPE__EMPTY ||
                                 this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[h, w] == GridSelector.eGridType.GRID_TYPE__STORAGE //Adding here allows the Storage items to be placed on top of this object
                                 )
                             {

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 
 namespace Arcadecraft
 {
@@ -148,7 +147,7 @@ namespace Arcadecraft
         /// Smallest width and height a resize may leave, and the side of a newly created widget.
         /// </summary>
         private const int MIN_WIDGET_RECT_SIZE = 29;
-        private const int INVALID_WIDGET_INDEX = -1;
+        public const int INVALID_WIDGET_INDEX = -1;
         private int mSelectedWidgetIndex = INVALID_WIDGET_INDEX;
         private int mLastClickedWidget = INVALID_WIDGET_INDEX;
         private Point mCursorPositionWithingWidget = Point.Zero;

@@ -2,25 +2,16 @@ using System;
 using System.Linq;
 
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Media;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Effects.Techniques;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Input;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Shadows;
-using SynapseGaming.LightingSystem.Core.LightData;
-using SynapseGaming.LightingSystem.Physics;
-using SynapseGaming.LightingSystem.Physics.BEPUPhysicsSupport;
 
 ///////////////////////////////////////////////////////////////////////////////////////////////
 

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Core;
-using Microsoft.Xna.Framework.Storage;
 
 namespace Arcadecraft
 {

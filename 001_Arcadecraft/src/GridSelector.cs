@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
 using SynapseGaming.LightingSystem.Rendering;
-using Arcadecraft.IconDefinitions;
 
 namespace Arcadecraft
 {

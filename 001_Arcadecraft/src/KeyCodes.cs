@@ -10,31 +10,18 @@ namespace Arcadecraft
   using Microsoft.Xna.Framework;
   using Microsoft.Xna.Framework.Audio;
   using Microsoft.Xna.Framework.Content;
-  using Microsoft.Xna.Framework.GamerServices;
   using Microsoft.Xna.Framework.Graphics;
   using Microsoft.Xna.Framework.Input;
   using Microsoft.Xna.Framework.Media;
   using Microsoft.Xna.Framework.Net;
-  using Microsoft.Xna.Framework.Storage;
 
   using EasyStorage;  
 
   using SynapseGaming.LightingSystem.Core;
   using SynapseGaming.LightingSystem.Lights;
   using SynapseGaming.LightingSystem.Rendering;
-  using SynapseGaming.LightingSystem.Effects.Techniques;
-  using SynapseGaming.LightingSystem.Effects.Passes;
   using SynapseGaming.LightingSystem.Effects;
-  using SynapseGaming.LightingSystem.Effects.Parameters;
-  using SynapseGaming.LightingSystem.Core.Tracking;
-  using SynapseGaming.LightingSystem.Utilities;
-  using SynapseGaming.LightingSystem.Content;
-  using SynapseGaming.LightingSystem.Logs;
-  using SynapseGaming.LightingSystem.PostEffects;
-  using SynapseGaming.LightingSystem.Animation;
-  using SynapseGaming.LightingSystem.PostEffects.Effects.Passes;
 
-  using CommunityExpress;
 
   using DPSF;
 

@@ -9,18 +9,13 @@ namespace Arcadecraft
    using Microsoft.Xna.Framework;
    using Microsoft.Xna.Framework.Audio;
    using Microsoft.Xna.Framework.Content;
-   using Microsoft.Xna.Framework.GamerServices;
    using Microsoft.Xna.Framework.Graphics; 
    using Microsoft.Xna.Framework.Input;
    using Microsoft.Xna.Framework.Net;
-   using Microsoft.Xna.Framework.Storage;
 
-   using SynapseGaming.LightingSystem;
    using SynapseGaming.LightingSystem.Core;
-   using SynapseGaming.LightingSystem.Editor;
    using SynapseGaming.LightingSystem.Effects;
    using SynapseGaming.LightingSystem.Lights;
-   using SynapseGaming.LightingSystem.Primitives; 
    using SynapseGaming.LightingSystem.Rendering;   
    using SkinnedModel;
    #endregion

@@ -2,20 +2,13 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Effects.Renderable;
-using SynapseGaming.LightingSystem.Effects.Scene;
-using SynapseGaming.LightingSystem.Editor;
 using SynapseGaming.LightingSystem.Lights;
-using SynapseGaming.LightingSystem.Physics;
-using SynapseGaming.LightingSystem.Shadows;
-using SynapseGaming.LightingSystem.Shadows.Sunburn;
 
 
 namespace Arcadecraft

@@ -11,7 +11,6 @@ using DPSF;
 using DPSF.ParticleSystems;
 
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Editor;
 using SynapseGaming.LightingSystem.Rendering;
 
 #endregion

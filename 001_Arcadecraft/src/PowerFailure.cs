@@ -5,14 +5,10 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
-using C3.XNA;
-using SynapseGaming.LightingSystem;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
 using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.GameShared;
 
 using SkinnedModel;
 
@@ -150,7 +146,7 @@ namespace Arcadecraft
                 {
                     // While a super gamer or game collector is present, the outage is skipped and
                     // a short recheck is armed, so the outage can land soon after they leave.
-                    if (ArcadecraftGame.GetSuperGamerState() != SuperGamer.eSuperGamerState.SUPERGAMER_STATE__INVALID ||
+                    if (ArcadecraftGame.GetSuperGamerState() != SuperGamer.eSuperGamerState.SUPER_GAMER_TYPE__INVALID ||
                         ArcadecraftGame.GetGameCollectorState() != GameCollector.eGameCollectorState.GAME_COLLECTOR_TYPE__INVALID)
                     {
                         check_next_power_failure_sooner_than_normal = true;

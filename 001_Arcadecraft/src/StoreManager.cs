@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
@@ -80,8 +79,8 @@ namespace Arcadecraft
 
         public void LoadTexturesBasedOnResolution()
         {
-            this.ArcadecraftGame.JustLoadObjectProperly<Texture2D>(ref mStoreMenuPanel, @"Textures/Store/StoreMenuPanel");
-            this.ArcadecraftGame.JustLoadObjectProperly<Texture2D>(ref mFE_Selector, @"Textures/Store/SelectorStore");
+            this.ArcadecraftGame.JustLoadObjectProperly(ref mStoreMenuPanel, @"Textures/Store/StoreMenuPanel");
+            this.ArcadecraftGame.JustLoadObjectProperly(ref mFE_Selector, @"Textures/Store/SelectorStore");
 
             SetVarsBasedOnResolution();
         }
@@ -267,7 +266,7 @@ namespace Arcadecraft
                             bool is_valid_input = false;
                             // The genre name must match an entry in Genres_Str exactly, case
                             // included. When nothing matches, the genre falls back to SHOOTER.
-                            for (int i = 0; i < (int)ArcadeMachineDefinition.eGenres.ARCADE_MACHINE_GENRE__NUM; i++)
+                            for (int i = 0; i < (int)ArcadeMachineDefinition.eGenres.Count; i++)
                             {
                                 if (fields[field] == ArcadeMachineDefinition.Genres_Str[i])
                                 {
@@ -293,7 +292,7 @@ namespace Arcadecraft
                         else
                         {
                             bool is_valid_input = false;
-                            for (int i = 0; i < (int)ArcadeMachineDefinition.eControlType.ARCADE_MACHINE_CONTROL_TYPE__NUM; i++)
+                            for (int i = 0; i < (int)ArcadeMachineDefinition.eControlType.Count; i++)
                             {
                                 if (fields[field] == ArcadeMachineDefinition.ControlType_Str[i])
                                 {
@@ -321,7 +320,7 @@ namespace Arcadecraft
                         else
                         {
                             bool is_valid_input = false;
-                            for (int i = 0; i < (int)ArcadeMachineDefinition.eDisplayType.DISPLAY_TYPE__NUM; i++)
+                            for (int i = 0; i < (int)ArcadeMachineDefinition.eDisplayType.Count; i++)
                             {
                                 if (fields[field] == ArcadeMachineDefinition.DisplayType_Str[i])
                                 {

@@ -8,40 +8,19 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Effects.Processing;
-using SynapseGaming.LightingSystem.Editor;
 using SynapseGaming.LightingSystem.Lights;
-using SynapseGaming.LightingSystem.Modifiers;
-using SynapseGaming.LightingSystem.Editor.Tools;
-using SynapseGaming.LightingSystem.Editor.PropertyWidgets;
-using SynapseGaming.LightingSystem.Editor.Interactions;
-using SynapseGaming.LightingSystem.Shaders;
-using SynapseGaming.LightingSystem.Editor.Properties.Materials;
-using SynapseGaming.LightingSystem.Editor.Properties.Lights;
-using SynapseGaming.LightingSystem.Editor.Properties.Modifiers;
-using SynapseGaming.LightingSystem.Editor.Properties.Objects;
-using SynapseGaming.LightingSystem.Lights.Attenuation;
-using SynapseGaming.LightingSystem.Animation.Types;
-using SynapseGaming.LightingSystem.Animation;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor.Properties;
-using SynapseGaming.LightingSystem.Input;
-using SynapseGaming.LightingSystem.Fx;
-using SynapseGaming.LightingSystem.Framework;
 
 using Color = Microsoft.Xna.Framework.Color;
 using Drawing = System.Drawing;
 
-using CommunityExpress.Blitz;
 
 using EasyStorage;
 
@@ -268,7 +247,7 @@ namespace Arcadecraft
 
         void LoadContentBasedOnResolution()
         {
-            this.ArcadecraftGame.JustLoadObjectProperly<Texture2D>(ref mSummaryScreeenBackgroundTexture, "Textures/MainMenu/DialogBoxes/" + "SummaryScreen");
+            this.ArcadecraftGame.JustLoadObjectProperly(ref mSummaryScreeenBackgroundTexture, "Textures/MainMenu/DialogBoxes/" + "SummaryScreen");
         }
 
         public void VideoResolutionChanged(bool is_swapping_hi_low_res_textures)

@@ -3,24 +3,15 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 
 using System.Windows;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Editor.SceneEvents;
-using SynapseGaming.LightingSystem.Editor.Operators;
-using SynapseGaming.LightingSystem.Editor.Tools;
-using SynapseGaming.LightingSystem.Editor.UserControls;
-using SynapseGaming.LightingSystem.Helpers;
-using SynapseGaming.LightingSystem.Editor.UndoRedo;
 
 using Color = Microsoft.Xna.Framework.Color;
 

@@ -1,7 +1,5 @@
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.GamerServices;
 using System.IO;
-using CommunityExpress;
 
 using FirebaseEncryptionLib;
 

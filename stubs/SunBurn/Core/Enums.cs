@@ -38,6 +38,7 @@ namespace SynapseGaming.LightingSystem.Core
 
     public enum DetailPreference
     {
+        High = 0,
         Medium = 1,
         Off = 3
     }

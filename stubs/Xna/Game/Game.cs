@@ -39,7 +39,8 @@ namespace Microsoft.Xna.Framework
         {
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.UserPaint | ControlStyles.Opaque, true);
             BackColor = System.Drawing.Color.Black;
-            FormBorderStyle = FormBorderStyle.FixedSingle;
+            FormBorderStyle = X11Desktop.NoWindowManager ? FormBorderStyle.None : FormBorderStyle.FixedSingle;
+            if (X11Desktop.NoWindowManager) Margin = Padding.Empty;   // no border around the client area
             MaximizeBox = false;
             StartPosition = FormStartPosition.CenterScreen;
             ClientSize = new System.Drawing.Size(800, 480);
@@ -135,7 +136,7 @@ namespace Microsoft.Xna.Framework
             mForm.Show();
             mForm.Activate();
             Application.DoEvents();
-            bool focused = X11Focus.FocusIfNoneActive(mForm);
+            bool focused = X11Desktop.Focus(mForm);
             Initialize();
 
             Stopwatch clock = Stopwatch.StartNew();
@@ -144,7 +145,7 @@ namespace Microsoft.Xna.Framework
             {
                 Application.DoEvents();
                 if (mExitRequested) break;
-                if (!focused && total.Ticks < TimeSpan.TicksPerSecond) focused = X11Focus.FocusIfNoneActive(mForm);
+                if (!focused && total.Ticks < TimeSpan.TicksPerSecond) focused = X11Desktop.Focus(mForm);
                 TimeSpan now = clock.Elapsed;
                 if (mResetElapsed)
                 {

@@ -1,7 +1,7 @@
 // Stand-in for XNA 4.0 (Microsoft.Xna.Framework): the graphics device manager. It registers itself as the
 // game's IGraphicsDeviceService, keeps the preferred settings, creates the (plain) GraphicsDevice with a
-// back buffer of the preferred size, and sizes the game form to it: windowed, or borderless over the
-// whole screen when full screen.
+// back buffer of the preferred size, and sizes the game form to it: windowed (borderless when no window
+// manager would draw a border, see X11Desktop), or borderless over the whole screen when full screen.
 using System;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework.Graphics;
@@ -26,6 +26,7 @@ namespace Microsoft.Xna.Framework
     public class GraphicsDeviceManager : IGraphicsDeviceService, IDisposable
     {
         private readonly Game mGame;
+        private System.Drawing.Point? mWindowedLocation;
 
         public GraphicsDeviceManager(Game game)
         {
@@ -84,13 +85,16 @@ namespace Microsoft.Xna.Framework
             if (form == null || form.IsDisposed) return;
             if (IsFullScreen)
             {
+                if (mWindowedLocation == null) mWindowedLocation = form.Location;
                 form.FormBorderStyle = FormBorderStyle.None;
                 form.Bounds = Screen.PrimaryScreen.Bounds;
             }
             else
             {
-                form.FormBorderStyle = FormBorderStyle.FixedSingle;
+                form.FormBorderStyle = X11Desktop.NoWindowManager ? FormBorderStyle.None : FormBorderStyle.FixedSingle;
                 form.ClientSize = new System.Drawing.Size(parameters.BackBufferWidth, parameters.BackBufferHeight);
+                if (mWindowedLocation != null) form.Location = mWindowedLocation.Value;
+                mWindowedLocation = null;
             }
         }
 

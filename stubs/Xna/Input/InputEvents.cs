@@ -1,6 +1,7 @@
 // Stand-in for XNA 4.0 input: collects the game form's key and mouse events, from which Keyboard and
 // Mouse build their states. Keys stay down until their KeyUp (losing focus releases nothing), and a key
-// pressed and released between two frames still reads as down for one frame (a tap is never lost).
+// pressed and released between two frames still reads as down for one frame (a tap is never lost);
+// mouse buttons likewise.
 using System.Collections.Generic;
 using System.Windows.Forms;
 using WinKeys = System.Windows.Forms.Keys;
@@ -12,11 +13,11 @@ namespace Microsoft.Xna.Framework.Input
         private static readonly object sLock = new object();
         private static readonly SortedSet<Keys> sKeys = new SortedSet<Keys>();
         private static readonly SortedSet<Keys> sTapped = new SortedSet<Keys>();
-        private static MouseButtons sButtons;
+        private static MouseButtons sButtons, sClicked;
         private static int sWheel;
+        private static readonly bool X11 = System.Environment.OSVersion.Platform == System.PlatformID.Unix;
         private static Form sForm;
         private static int sScan;
-        private static readonly bool X11 = System.Environment.OSVersion.Platform == System.PlatformID.Unix;
 
         internal static void Attach(Form form)
         {
@@ -24,7 +25,7 @@ namespace Microsoft.Xna.Framework.Input
             form.KeyPreview = true;
             form.KeyDown += (s, e) => SetKey(e, true);
             form.KeyUp += (s, e) => SetKey(e, false);
-            form.MouseDown += (s, e) => { lock (sLock) sButtons |= e.Button; };
+            form.MouseDown += (s, e) => { lock (sLock) { sButtons |= e.Button; sClicked |= e.Button; } };
             form.MouseUp += (s, e) => { lock (sLock) sButtons &= ~e.Button; };
             form.MouseWheel += (s, e) => { lock (sLock) sWheel += e.Delta; };
         }
@@ -53,12 +54,11 @@ namespace Microsoft.Xna.Framework.Input
         // Windows the scan code (0x36, extended 0x1D, extended 0x38).
         private static Keys ToXna(WinKeys code)
         {
-            bool x11 = X11;
             switch (code)
             {
-                case WinKeys.ShiftKey: return sScan == (x11 ? 62 : 0x36) ? Keys.RightShift : Keys.LeftShift;
-                case WinKeys.ControlKey: return sScan == (x11 ? 105 : 0x11D) ? (Keys)163 : Keys.LeftControl;
-                case WinKeys.Menu: return (Keys)(sScan == (x11 ? 108 : 0x138) ? 165 : 164);
+                case WinKeys.ShiftKey: return sScan == (X11 ? 62 : 0x36) ? Keys.RightShift : Keys.LeftShift;
+                case WinKeys.ControlKey: return sScan == (X11 ? 105 : 0x11D) ? (Keys)163 : Keys.LeftControl;
+                case WinKeys.Menu: return (Keys)(sScan == (X11 ? 108 : 0x138) ? 165 : 164);
                 default: return (Keys)(int)code;
             }
         }
@@ -66,7 +66,11 @@ namespace Microsoft.Xna.Framework.Input
         // Called by the game loop after each Update: presses from before it have now been seen.
         internal static void EndFrame()
         {
-            lock (sLock) sTapped.Clear();
+            lock (sLock)
+            {
+                sTapped.Clear();
+                sClicked = MouseButtons.None;
+            }
         }
 
         internal static Keys[] PressedKeys()
@@ -93,6 +97,6 @@ namespace Microsoft.Xna.Framework.Input
             }
         }
 
-        private static ButtonState Get(MouseButtons b) { return (sButtons & b) != 0 ? ButtonState.Pressed : ButtonState.Released; }
+        private static ButtonState Get(MouseButtons b) { return ((sButtons | sClicked) & b) != 0 ? ButtonState.Pressed : ButtonState.Released; }
     }
 }

@@ -6,7 +6,7 @@ namespace Microsoft.Xna.Framework.Input
 {
     public enum Keys
     {
-        None = 0, Back = 8, Tab = 9, Enter = 13, Escape = 27, Space = 32,
+        Back = 8, Tab = 9, Enter = 13, Escape = 27, Space = 32,
         Left = 37, Up = 38, Right = 39, Down = 40,
         D0 = 48, D1 = 49, D2 = 50, D3 = 51, D4 = 52, D5 = 53, D6 = 54, D7 = 55, D8 = 56, D9 = 57,
         A = 65, B = 66, C = 67, D = 68, E = 69, F = 70, G = 71, H = 72, I = 73, J = 74, K = 75, L = 76, M = 77,

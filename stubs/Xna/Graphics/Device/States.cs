@@ -3,11 +3,11 @@
 namespace Microsoft.Xna.Framework.Graphics
 {
     public enum ClearOptions { Target = 1, DepthBuffer = 2, Stencil = 4 }
-    public enum CullMode { None = 0, CullClockwiseFace = 1, CullCounterClockwiseFace = 2 }
+    public enum CullMode { None = 0, CullCounterClockwiseFace = 2 }
     public enum FillMode { Solid = 0, WireFrame = 1 }
-    public enum DepthFormat { None = 0, Depth16 = 1, Depth24 = 2, Depth24Stencil8 = 3 }
+    public enum DepthFormat { Depth24 = 2 }
     public enum SurfaceFormat { Color = 0, Bgr565 = 1 }
-    public enum SpriteSortMode { Deferred = 0, Immediate = 1 }
+    public enum SpriteSortMode { Immediate = 1 }
     public enum SpriteEffects { None = 0 }
 
     public class BlendState
