@@ -98,6 +98,7 @@ namespace Arcadecraft
 				mcFlyingSparksParticleSystem.DrawOrder = 112;
 				ArcadecraftGame.mcParticleSystemManager.AddParticleSystem(mcFlyingSparksParticleSystem);
 				mcFlyingSparksParticleSystem.AutoInitialize(ArcadecraftGame.GraphicsDevice, ArcadecraftGame.Content, ArcadecraftGame.mcSpriteBatch);
+				mcFlyingSparksParticleSystem.LoadEvents();
 				// The memory manager is disabled so the particle pool keeps its set size while
 				// sparks come in bursts.
 				mcFlyingSparksParticleSystem.AutoMemoryManagerSettings.MemoryManagementMode = AutoMemoryManagerModes.Disabled;

@@ -749,7 +749,7 @@ namespace Arcadecraft
 		
 		
 		/// <summary>
-		/// Sets up the graphics device (1280x720, full screen unless forceWindowedMode), the
+		/// Sets up the graphics device (1280x720 or the saved video mode, full screen unless forceWindowedMode), the
 		/// content root, the SunBurn objects and Steam, then the managers (ResetOnFreshBoot reads
 		/// CE_SDK, so Steam comes first), and the fields the game only ever reads.
 		/// </summary>
@@ -788,6 +788,12 @@ namespace Arcadecraft
 			
 			CE_SDK = CommunityExpress.Instance;
 			Init_CESDK();
+			
+			// The saved video mode is chosen before the device exists (LoadGlobalAssets keeps this
+			// manager, as it is no longer null).
+			mVideoModeManager = new VideoModeManager();
+			mVideoModeManager.Initialize( this );
+			REGISTRY_GetVideoModeSettings();
 			
 			ResetOnFreshBoot();
 		}

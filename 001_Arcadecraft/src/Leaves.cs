@@ -53,6 +53,7 @@ namespace Arcadecraft
         {
             // Start particle system
             mcLeavesParticleSystem.AutoInitialize(this.ArcadecraftGame.GraphicsDevice, this.ArcadecraftGame.Content, this.ArcadecraftGame.mcSpriteBatch);
+            mcLeavesParticleSystem.LoadLeavesEvents();
             // With the automatic memory manager off, the particle pool keeps whatever size it was
             // initialised with.
             mcLeavesParticleSystem.AutoMemoryManagerSettings.MemoryManagementMode = DPSF.AutoMemoryManagerModes.Disabled;

@@ -60,6 +60,7 @@ namespace Arcadecraft
                 this.ArcadecraftGame.GraphicsDevice,
                 this.ArcadecraftGame.Content,
                 this.ArcadecraftGame.mcSpriteBatch);
+            mcRainParticleSystem.LoadRainEvents();
             // Automatic memory management is turned off, so the particle buffer is not resized
             // while the system runs.
             mcRainParticleSystem.AutoMemoryManagerSettings.MemoryManagementMode = AutoMemoryManagerModes.Disabled;

@@ -894,14 +894,9 @@ namespace Arcadecraft
                                     this.ArcadecraftGame.SetUserPreferences_PlayUsersMusic(bool.Parse(reader.ReadLine()));
 
 
-                                    // Version 1.0 and 1.1 files are read without the invert-axis
-                                    // and vibration lines. Any other version reads two more lines
-                                    // here.
+                                    // Version 1.0 files are read without the invert-axis and
+                                    // vibration lines. Any other version reads two more lines here.
                                     if (major_version == 1 && minor_version == 0)
-                                    {
-
-                                    }
-                                    else if (major_version == 1 && minor_version == 1)
                                     {
 
                                     }

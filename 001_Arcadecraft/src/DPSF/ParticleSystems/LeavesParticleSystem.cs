@@ -55,6 +55,16 @@ namespace DPSF.ParticleSystems
             cParticle.RotationalVelocity.Z = this.RandomNumber.Between(-MathHelper.PiOver2, MathHelper.PiOver2);
         }
 
+        public void LoadLeavesEvents()
+        {
+            this.ParticleInitializationFunction = InitializeParticleLeaves;
+            this.ParticleEvents.RemoveAllEvents();
+            this.ParticleEvents.AddEveryTimeEvent(UpdateParticleChangeVelocityAndRotation, 100);
+            this.ParticleEvents.AddEveryTimeEvent(UpdateParticlePositionUsingExternalForce, 100);
+            this.ParticleEvents.AddEveryTimeEvent(UpdateParticlePositionAndVelocityUsingAcceleration, 500);
+            this.ParticleEvents.AddEveryTimeEvent(UpdateParticleDieOnceGroundIsHit, 1000);
+        }
+
         protected void UpdateParticleDieOnceGroundIsHit(DefaultTexturedQuadParticle cParticle, float fElapsedTimeInSeconds)
         {
             if (cParticle.Position.Y < -5)
