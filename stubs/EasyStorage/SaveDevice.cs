@@ -44,28 +44,11 @@ namespace EasyStorage
         {
             Run(() =>
             {
-                // Written beside the file first, so a save action that fails keeps the previous file.
                 string path = GetFilePath(containerName, fileName);
-                string written = path + ".tmp";
                 Directory.CreateDirectory(Path.GetDirectoryName(path));
-                try
+                using (FileStream stream = new FileStream(path, FileMode.Create, FileAccess.Write))
                 {
-                    using (FileStream stream = new FileStream(written, FileMode.Create, FileAccess.Write))
-                    {
-                        saveAction(stream);
-                    }
-                    if (File.Exists(path))
-                    {
-                        File.Replace(written, path, null);
-                    }
-                    else
-                    {
-                        File.Move(written, path);
-                    }
-                }
-                finally
-                {
-                    File.Delete(written);
+                    saveAction(stream);
                 }
             });
         }
