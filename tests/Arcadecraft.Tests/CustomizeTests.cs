@@ -1,12 +1,8 @@
-using System;
 using System.IO;
 using System.Reflection;
 using System.Text;
-using System.Windows.Forms;
-using Microsoft.Xna.Framework;
 using Xunit;
 using XnaKeys = Microsoft.Xna.Framework.Input.Keys;
-using Actions = Arcadecraft.ArcadecraftGame.Actions;
 using Chapters = Arcadecraft.ArcadecraftGame.eBookKeeperChapters;
 using Options = Arcadecraft.CustomizeArcade.eCustomizeOptions;
 
@@ -16,67 +12,29 @@ namespace Arcadecraft.Tests
     // CUSTOMIZE screen and its confirmation, with the rules the purchases rest on.
     public class CustomizeTests
     {
-        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.0 / 60.0));
-
         private static CustomizeArcade Customize(ArcadecraftGame g) { return g.mStoreManager.mCustomizeArcade; }
 
         // The state of one kind of item ("Pillars", "Power", "Seasonal", ...) as its part of CustomizeArcade keeps it.
         private static CustomizeArcade.tCustomizeOptionInfo Option(ArcadecraftGame g, string part)
         {
-            object p = typeof(CustomizeArcade).GetField("m" + part, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Customize(g));
-            return (CustomizeArcade.tCustomizeOptionInfo)p.GetType().GetField("mCustomizeOption_" + part).GetValue(p);
-        }
-
-        // Presses the key every half second until the game reaches the condition.
-        private static GameDriver Spam(GameDriver driver, XnaKeys key, Func<ArcadecraftGame, bool> condition, double seconds = 20)
-        {
-            int last = Environment.TickCount - 1000;
-            return driver.WaitFor(g =>
-            {
-                if (condition(g)) return true;
-                if (Environment.TickCount - last >= 500) { last = Environment.TickCount; Post(g, key); }
-                return false;
-            }, seconds);
-        }
-
-        private static void Post(ArcadecraftGame game, XnaKeys key)
-        {
-            Form form = (Form)Control.FromHandle(game.Window.Handle);
-            KeyEventArgs args = new KeyEventArgs((Keys)(int)key);
-            form.BeginInvoke((Action)(() =>
-            {
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-            }));
-        }
-
-        private static void CloseDialogs(ArcadecraftGame g)
-        {
-            while (g.IsBookKeeperDialogEnabled()) g.DisableBookKeeperDialog(Frame);
-            g.mBookkeeperDialog_Queue.Clear();
-            g.mMessageBox_Queue.Clear();
-            if (g.IsMessageDialogEnabled()) g.DisableMessageDialog(Frame);
+            return GameDriver.FieldValue<CustomizeArcade.tCustomizeOptionInfo>(GameDriver.FieldValue(Customize(g), "m" + part), "mCustomizeOption_" + part);
         }
 
         // A new arcade through the game's own transition from the main menu, its opening pages closed.
         private static GameDriver NewArcade(GameDriver driver)
         {
-            return driver.WaitFor(g => g.GetGameState() == Actions.GAMESTATE_PRESS_START_SCREEN)
-                .PressUntil(XnaKeys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
-                .Then(g => { g.SetArcadeName("CUSTOM"); g.mGameTransitioners.TransitionFromMainMenuToGame(Frame); })
-                .WaitFor(g => g.GetGameState() == Actions.GAMESTATE_GAME && g.IsArcadeRoomStateReady() && !g.IsFadingToBlack())
-                .Then(CloseDialogs);
+            return driver.EnterANewArcade("CUSTOM").WaitFor(g => !g.IsFadingToBlack()).Then(GameDriver.CloseDialogs);
         }
 
         // Escape → pause menu → CUSTOMIZE → the kind of item → the item grid, with the cursor on the item.
         private static GameDriver OpenItem(GameDriver driver, Options option, int item)
         {
-            Spam(driver, XnaKeys.Escape, g => g.IsPauseMenuEnabled());
-            Spam(driver, XnaKeys.Down, g => g.mPauseMenu.mCurrentPauseMenuLineSelected == 1);
-            Spam(driver, XnaKeys.Enter, g => g.IsCustomizeArcadeMenuSelectionActive());
-            Spam(driver, XnaKeys.Down, g => Customize(g).mCurrentCustomize_Option == option);
-            Spam(driver, XnaKeys.Enter, g => g.IsCustomizeArcadeItemSelectionActive());
-            return Spam(driver, XnaKeys.Right, g => Customize(g).mCurrentCustomize_Item == item);
+            driver.PressUntil(XnaKeys.Escape, g => g.IsPauseMenuEnabled());
+            driver.PressUntil(XnaKeys.Down, g => g.mPauseMenu.mCurrentPauseMenuLineSelected == 1);
+            driver.PressUntil(XnaKeys.Enter, g => g.IsCustomizeArcadeMenuSelectionActive());
+            driver.PressUntil(XnaKeys.Down, g => Customize(g).mCurrentCustomize_Option == option);
+            driver.PressUntil(XnaKeys.Enter, g => g.IsCustomizeArcadeItemSelectionActive());
+            return driver.PressUntil(XnaKeys.Right, g => Customize(g).mCurrentCustomize_Item == item);
         }
 
         // Opens the item and buys it: Enter, then YES (Down, Enter) in the confirmation.
@@ -84,7 +42,7 @@ namespace Arcadecraft.Tests
         {
             float before = 0;
             OpenItem(driver, option, item).Then(g => before = g.GetCurrentCurrency());
-            Spam(driver, XnaKeys.Enter, g => g.IsConfirmationDialogEnabled());
+            driver.PressUntil(XnaKeys.Enter, g => g.IsConfirmationDialogEnabled());
             driver.Press(XnaKeys.Down, XnaKeys.Enter);
             return driver.WaitFor(g => g.GetCurrentCurrency() < before && !g.IsCustomizeArcadeEnabled(), 10);
         }
@@ -99,7 +57,7 @@ namespace Arcadecraft.Tests
                 Assert.Equal(1, Option(g, "Pillars").mCurrentCustomizedItemChosen);
                 Assert.True(Option(g, "Pillars").mItems[1].mUserOwnsItem);
                 Assert.Equal(Chapters.BOOKKEEPER_CHAPTER__INITIAL_CUSTOMIZE_PURCHASE, g.mBookKeeper.GetCurrentChapter());
-                CloseDialogs(g);
+                GameDriver.CloseDialogs(g);
                 Assert.Equal(10, g.mArcadeRoom.GetMaxMachinesAllowedOnFloor());
             });
             Buy(driver, Options.CUSTOMIZE_OPTIONS__POWER, 1).Then(g =>
@@ -110,12 +68,12 @@ namespace Arcadecraft.Tests
                 // The second box opens up at the higher price.
                 Assert.False(Option(g, "Power").mItems[2].mItemIsLocked);
                 Assert.Equal(10000f, Option(g, "Power").mCost);
-                CloseDialogs(g);
+                GameDriver.CloseDialogs(g);
             });
             // SAVE GAME is the pause menu's row 6.
-            Spam(driver, XnaKeys.Escape, g => g.IsPauseMenuEnabled());
-            Spam(driver, XnaKeys.Down, g => g.mPauseMenu.mCurrentPauseMenuLineSelected == 6);
-            Spam(driver, XnaKeys.Enter, g => g.IsMessageDialogEnabled()).Then(g =>
+            driver.PressUntil(XnaKeys.Escape, g => g.IsPauseMenuEnabled());
+            driver.PressUntil(XnaKeys.Down, g => g.mPauseMenu.mCurrentPauseMenuLineSelected == 6);
+            driver.PressUntil(XnaKeys.Enter, g => g.IsMessageDialogEnabled()).Then(g =>
             {
                 // The saved file read back by the game's own loaders, over a reset arcade.
                 byte[] data = File.ReadAllBytes(driver.SaveFile("ArcadeGame.txt"));
@@ -128,7 +86,7 @@ namespace Arcadecraft.Tests
                 Assert.Equal(20, g.mArcadeRoom.GetMaxMachinesAllowedOnFloor());
                 g.Customize_UpgradeArcadesPowerBox(10);
                 Assert.False(Option(g, "Pillars").mItems[1].mUserOwnsItem);
-                Assert.True(Customize(g).Serialize(Frame, At(data, "CUSTOMIZE_ARCADE"), null, "1.1"));
+                Assert.True(Customize(g).Serialize(GameDriver.OneFrame, At(data, "CUSTOMIZE_ARCADE"), null, "1.1"));
                 Assert.Equal(1, Option(g, "Pillars").mCurrentCustomizedItemChosen);
                 Assert.True(Option(g, "Pillars").mItems[1].mUserOwnsItem);
                 Assert.True(Option(g, "Power").mItems[1].mUserOwnsItem);
@@ -140,13 +98,9 @@ namespace Arcadecraft.Tests
         // A reader on the saved file at the section's tag, as the game's loader meets it.
         private static BinaryReader At(byte[] data, string tag)
         {
-            byte[] marker = Encoding.UTF8.GetBytes((char)tag.Length + tag);
-            for (int i = 0; ; i++)
-            {
-                int j = 0;
-                while (j < marker.Length && data[i + j] == marker[j]) j++;
-                if (j == marker.Length) return new BinaryReader(new MemoryStream(data, i, data.Length - i));
-            }
+            BinaryReader reader = GameDriver.SaveSection(data, tag);
+            reader.BaseStream.Position -= 1 + tag.Length;
+            return reader;
         }
 
         [Fact]
@@ -167,7 +121,7 @@ namespace Arcadecraft.Tests
                     Assert.Equal(money, g.GetCurrentCurrency());
                     Assert.Equal(2, Option(g, parts[k]).mCurrentCustomizedItemChosen);
                     Assert.True(Option(g, parts[k]).mItems[2].mUserOwnsItem);
-                    CloseDialogs(g);
+                    GameDriver.CloseDialogs(g);
                 });
             }
             driver.Then(g => Assert.True(g.DoesUserOwnAtLeastOneOfEachCustomizedItem() == false));
@@ -175,12 +129,12 @@ namespace Arcadecraft.Tests
             {
                 money -= 1000f;
                 Assert.True(g.DoesUserOwnAtLeastOneOfEachCustomizedItem());
-                CloseDialogs(g);
+                GameDriver.CloseDialogs(g);
             });
 
             // An owned floor is chosen again with no confirmation and no cost; the menu closes.
             OpenItem(driver, Options.CUSTOMIZE_OPTIONS__FLOORS, 0);
-            Spam(driver, XnaKeys.Enter, g => !g.IsCustomizeArcadeEnabled()).Then(g =>
+            driver.PressUntil(XnaKeys.Enter, g => !g.IsCustomizeArcadeEnabled()).Then(g =>
             {
                 Assert.False(g.IsConfirmationDialogEnabled());
                 Assert.Equal(money, g.GetCurrentCurrency());
@@ -188,16 +142,16 @@ namespace Arcadecraft.Tests
                 Assert.True(Option(g, "Floors").mItems[2].mUserOwnsItem);
             });
             OpenItem(driver, Options.CUSTOMIZE_OPTIONS__FLOORS, 2);
-            Spam(driver, XnaKeys.Enter, g => !g.IsCustomizeArcadeEnabled()).Then(g =>
+            driver.PressUntil(XnaKeys.Enter, g => !g.IsCustomizeArcadeEnabled()).Then(g =>
             {
                 Assert.Equal(money, g.GetCurrentCurrency());
                 Assert.Equal(2, Option(g, "Floors").mCurrentCustomizedItemChosen);
             });
 
             // Too little money: a message, no confirmation, nothing taken or owned.
-            driver.Then(g => { CloseDialogs(g); g.SubtractMoney(g.GetCurrentCurrency() - 1500f); });
+            driver.Then(g => { GameDriver.CloseDialogs(g); g.SubtractMoney(g.GetCurrentCurrency() - 1500f); });
             OpenItem(driver, Options.CUSTOMIZE_OPTIONS__WALLS, 3);
-            Spam(driver, XnaKeys.Enter, g => g.IsMessageDialogEnabled()).Then(g =>
+            driver.PressUntil(XnaKeys.Enter, g => g.IsMessageDialogEnabled()).Then(g =>
             {
                 Assert.False(g.IsConfirmationDialogEnabled());
                 Assert.Equal(1500f, g.GetCurrentCurrency());
@@ -221,7 +175,7 @@ namespace Arcadecraft.Tests
                 Assert.False(g.IsConfirmationDialogEnabled());
                 Assert.Equal(12000f, g.GetCurrentCurrency());
             });
-            Spam(driver, XnaKeys.Escape, g => !g.IsCustomizeArcadeEnabled() && !g.IsPauseMenuEnabled());
+            driver.PressUntil(XnaKeys.Escape, g => !g.IsCustomizeArcadeEnabled() && !g.IsPauseMenuEnabled());
 
             // October: the pumpkin.
             driver.Then(g => { g.SetCurrentMonth(10); g.SetCurrentDay(1); });
@@ -229,7 +183,7 @@ namespace Arcadecraft.Tests
             {
                 Assert.Equal(11000f, g.GetCurrentCurrency());
                 Assert.True(Option(g, "Seasonal").mItems[0].mUserOwnsItem);
-                CloseDialogs(g);
+                GameDriver.CloseDialogs(g);
             });
 
             // November 15: the Christmas tree, delivered to the storage room as a machine, paid once.
@@ -263,7 +217,7 @@ namespace Arcadecraft.Tests
                 Assert.True(g.CanArcadeSupportAnotherMachine());
                 onFloor.SetValue(g.mArcadeRoom, 20);
                 Assert.False(g.CanArcadeSupportAnotherMachine());
-                CloseDialogs(g);
+                GameDriver.CloseDialogs(g);
                 g.AddMoney(10000f);
             });
             Buy(driver, Options.CUSTOMIZE_OPTIONS__POWER, 2).Then(g =>

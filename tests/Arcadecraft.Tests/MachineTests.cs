@@ -1,13 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
-using System.Text;
-using System.Windows.Forms;
-using Microsoft.Xna.Framework;
 using Xunit;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
-using Actions = Arcadecraft.ArcadecraftGame.Actions;
 using Damage = Arcadecraft.ArcadeMachineDamageComponent.eDamageTypes;
 
 namespace Arcadecraft.Tests
@@ -16,83 +11,25 @@ namespace Arcadecraft.Tests
     // change boy, with keys on the game's form and the game's own classes.
     public class MachineTests
     {
-        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.0 / 60.0));
-
-        // A new arcade entered through the game's own transition, with one stand-up machine bought at the
-        // debug price and dropped on the floor cell under the grid selector (machine 0, selector on it).
+        // A new arcade with one stand-up machine on the floor (machine 0, the grid selector on it).
         private static GameDriver NewArcadeWithAMachine()
         {
-            return GameDriver.Create()
-                .WaitFor(g => g.GetGameState() == Actions.GAMESTATE_PRESS_START_SCREEN)
-                .PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
-                .Then(g => { g.SetArcadeName("MACHINES"); g.mGameTransitioners.TransitionFromMainMenuToGame(Frame); })
-                .WaitFor(g => g.GetGameState() == Actions.GAMESTATE_GAME && g.IsArcadeRoomStateReady())
-                .Then(g =>
-                {
-                    CloseDialogs(g);
-                    Assert.True(g.DEBUG_BuyArcadeMachine(Frame, StandUp(g)));
-                    g.mArcadeRoom.DropMachine(Frame);
-                    CloseDialogs(g);
-                    Assert.Equal(0, g.mArcadeRoom.GetCurrentMachineSelectorIndex());
-                });
-        }
-
-        private static int StandUp(ArcadecraftGame g)
-        {
-            for (int i = 0; ; i++)
-            {
-                ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(i);
-                if (d.mReleaseYear == 1980 && d.mType == ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP_1_PLAYER) return i;
-            }
+            return GameDriver.Create().EnterANewArcadeWithAStandUpMachine("MACHINES")
+                .Then(g => Assert.Equal(0, g.mArcadeRoom.GetCurrentMachineSelectorIndex()));
         }
 
         private static ArcadeMachineEntity Machine(ArcadecraftGame g, int index = 0) { return g.mArcadeRoom.mArcadeMachines[index]; }
 
-        private static void CloseDialogs(ArcadecraftGame g)
-        {
-            while (g.IsBookKeeperDialogEnabled()) g.DisableBookKeeperDialog(Frame);
-            g.mBookkeeperDialog_Queue.Clear();
-            g.mMessageBox_Queue.Clear();
-            if (g.IsMessageDialogEnabled()) g.DisableMessageDialog(Frame);
-            if (g.IsArcadeRoomInfoEnabled()) g.ToggleArcadeRoomInfo();
-            g.EnableSimEngine();
-        }
-
-        private static void Post(ArcadecraftGame g, Keys key, bool down, bool up)
-        {
-            Form form = (Form)Control.FromHandle(g.Window.Handle);
-            KeyEventArgs args = new KeyEventArgs((System.Windows.Forms.Keys)(int)key);
-            form.BeginInvoke((Action)(() =>
-            {
-                if (down) typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-                if (up) typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-            }));
-        }
-
         // Holds a key down for some seconds (Space empties a coin box only while it is held).
         private static GameDriver Hold(GameDriver driver, Keys key, double seconds)
         {
-            return driver.Then(g => Post(g, key, true, false)).Wait(seconds).Then(g => Post(g, key, false, true)).Wait(0.3);
-        }
-
-        // The reader of ArcadeGame.txt placed just after the n-th occurrence of a section tag.
-        private static BinaryReader Section(string path, string tag, int occurrence = 0)
-        {
-            byte[] bytes = File.ReadAllBytes(path);
-            byte[] key = Encoding.UTF8.GetBytes((char)tag.Length + tag);
-            for (int i = 0; i + key.Length <= bytes.Length; i++)
-            {
-                int k = 0;
-                while (k < key.Length && bytes[i + k] == key[k]) k++;
-                if (k == key.Length && occurrence-- == 0) return new BinaryReader(new MemoryStream(bytes, i + key.Length, bytes.Length - i - key.Length));
-            }
-            throw new InvalidDataException(tag + " not in the save");
+            return driver.Then(g => GameDriver.PostKey(g, key, keyUp: false)).Wait(seconds).Then(g => GameDriver.PostKey(g, key, keyDown: false)).Wait(0.3);
         }
 
         // This month's lines of the monthly summary, as SummaryManager keeps them in the save.
-        private static List<string> SummaryLines(string path, int month)
+        private static List<string> SummaryLines(GameDriver driver, int month)
         {
-            BinaryReader r = Section(path, "SUMMARY");
+            BinaryReader r = driver.ReadSaveSection("SUMMARY");
             List<string> lines = new List<string>();
             for (int m = 0; m < 12; m++)
             {
@@ -102,7 +39,7 @@ namespace Arcadecraft.Tests
             return lines;
         }
 
-        private static float Money(string path) { return Section(path, "CURRENCY").ReadSingle(); }
+        private static float Money(GameDriver driver) { return driver.ReadSaveSection("CURRENCY").ReadSingle(); }
 
         [Fact]
         public void TabSetsPriceAndDifficultyWithTheArrowsAndTheSaveKeepsThem()
@@ -120,11 +57,11 @@ namespace Arcadecraft.Tests
                   {
                       Assert.Equal(0.5f, g.GetCurrentPricePerPlay(0));
                       Assert.Equal(1.0f, g.GetCurrentDifficulty(0));
-                      Assert.True(g.SaveGame(Frame));
+                      Assert.True(g.SaveGame(GameDriver.OneFrame));
                   })
                   .Run();
 
-            BinaryReader r = Section(driver.SaveFile("ArcadeGame.txt"), "MACHINE_ENTITY");
+            BinaryReader r = driver.ReadSaveSection("MACHINE_ENTITY");
             r.ReadInt32(); r.ReadSingle(); r.ReadInt32(); r.ReadInt32(); r.ReadInt32(); r.ReadInt32(); r.ReadString();
             r.ReadInt32(); r.ReadInt32(); r.ReadInt32(); r.ReadSingle(); r.ReadSingle(); r.ReadSingle(); r.ReadSingle();
             Assert.Equal(1.0f, r.ReadSingle());
@@ -169,8 +106,8 @@ namespace Arcadecraft.Tests
             float before = 0;
             driver.Then(g =>
                   {
-                      Machine(g).HandleDamageToMachine(Frame, Damage.DAMAGE_TYPE__MONITOR);
-                      CloseDialogs(g);
+                      Machine(g).HandleDamageToMachine(GameDriver.OneFrame, Damage.DAMAGE_TYPE__MONITOR);
+                      GameDriver.CloseDialogsAndRunTheSim(g);
                       Assert.False(Machine(g).IsActive());
                       before = g.GetCurrentCurrency();
                   })
@@ -183,14 +120,13 @@ namespace Arcadecraft.Tests
                       Assert.Equal(Damage.DAMAGE_TYPE__INVALID, Machine(g).GetCurrentDamageType());
                       Assert.True(Machine(g).IsActive());
                       Assert.InRange(Machine(g).GetCurrentDurability(), 0.99f, 1f);
-                      Assert.True(g.SaveGame(Frame));
+                      Assert.True(g.SaveGame(GameDriver.OneFrame));
                   })
                   .Run();
 
-            string save = driver.SaveFile("ArcadeGame.txt");
-            Assert.Equal(before - 400, Money(save));
-            Assert.Contains(SummaryLines(save, 1), s => s.StartsWith("Repaired '") && s.EndsWith("' for $400.00"));
-            BinaryReader r = Section(save, "DAMAGE_COMPONENT");
+            Assert.Equal(before - 400, Money(driver));
+            Assert.Contains(SummaryLines(driver, 1), s => s.StartsWith("Repaired '") && s.EndsWith("' for $400.00"));
+            BinaryReader r = driver.ReadSaveSection("DAMAGE_COMPONENT");
             Assert.Equal(-1, r.ReadInt32());
             r.ReadDouble();
             Assert.Equal(400f, r.ReadSingle());
@@ -214,8 +150,8 @@ namespace Arcadecraft.Tests
                     float half = (float)g.GetCurrentPurchasePrice(m.GetMachineInStoreIndex()) / 2;
                     Assert.Equal(Math.Max(100, half - 400), g.CALCULATION_GetCurrentSellPrice(m));
                     m.SetCurrentDamageType(Damage.DAMAGE_TYPE__INVALID);
-                    m.HandleDamageToMachine(Frame, Damage.DAMAGE_TYPE__POWER_SUPPLY);
-                    CloseDialogs(g);
+                    m.HandleDamageToMachine(GameDriver.OneFrame, Damage.DAMAGE_TYPE__POWER_SUPPLY);
+                    GameDriver.CloseDialogsAndRunTheSim(g);
                     g.SubtractMoney(g.GetCurrentCurrency() - 249.75f);
                 })
                 // Short of the cost: a message, no confirmation, nothing taken.
@@ -227,7 +163,7 @@ namespace Arcadecraft.Tests
                     Assert.True(g.IsMessageDialogEnabled());
                     Assert.Equal(249.75f, g.GetCurrentCurrency());
                     Assert.Equal(Damage.DAMAGE_TYPE__POWER_SUPPLY, Machine(g).GetCurrentDamageType());
-                    CloseDialogs(g);
+                    GameDriver.CloseDialogsAndRunTheSim(g);
                     g.AddMoney(0.25f);
                 })
                 // Exactly the cost is enough; the wallet ends at zero.
@@ -253,13 +189,12 @@ namespace Arcadecraft.Tests
                       Assert.InRange(Machine(g).GetMoneyInCoinBox(), 0f, 1f);
                       Assert.False(Machine(g).IsEmptyingCoinBox());
                       Assert.Equal(before + 120f, g.GetCurrentCurrency());
-                      Assert.True(g.SaveGame(Frame));
+                      Assert.True(g.SaveGame(GameDriver.OneFrame));
                   })
                   .Run();
 
-            string save = driver.SaveFile("ArcadeGame.txt");
-            Assert.Equal(before + 120f, Money(save));
-            Assert.InRange(Section(save, "COIN_BOX").ReadSingle(), 0f, 1f);
+            Assert.Equal(before + 120f, Money(driver));
+            Assert.InRange(driver.ReadSaveSection("COIN_BOX").ReadSingle(), 0f, 1f);
         }
 
         [Fact]
@@ -276,7 +211,7 @@ namespace Arcadecraft.Tests
                   .Then(g =>
                   {
                       ArcadeMachineEntity m = Machine(g);
-                      CloseDialogs(g);
+                      GameDriver.CloseDialogsAndRunTheSim(g);
                       Assert.False(m.IsActive());
                       Assert.False(m.CanMachineSupportAnAvatar(false, false));
                       Assert.Equal(0f, g.CALCULATION_GetCurrentRepairCost(0));
@@ -307,19 +242,10 @@ namespace Arcadecraft.Tests
         // Buys a machine through the store's own checks and confirmation, into a free storage cell.
         private static void Buy(ArcadecraftGame g, int storeIndex)
         {
-            ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(storeIndex);
-            int height = -1, width = -1;
-            float rotation = 0, cost = 0;
-            Assert.True(g.mStoreManager.DoesUserHaveEnoughMoneyAndSpaceInStorageToBuyGame(Frame, d, d.mCurrentPurchasePrice, ref height, ref width, ref rotation, ref cost));
-            g.ConfirmMachineToBuy(d, storeIndex, height, width, rotation, cost);
+            Assert.True(GameDriver.AskToBuyMachine(g, storeIndex));
             g.mConfirmationDialog.Disable();
-            g.BuyMachineConfirmed(Frame);
-            CloseDialogs(g);
-        }
-
-        private static void Spawn(ArcadecraftGame g, int storeIndex)
-        {
-            Assert.True((bool)typeof(ArcadecraftGame).GetMethod("_DEBUG_SpawnMachine", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(g, new object[] { Frame, storeIndex }));
+            g.BuyMachineConfirmed(GameDriver.OneFrame);
+            GameDriver.CloseDialogsAndRunTheSim(g);
         }
 
         [Fact]
@@ -329,32 +255,32 @@ namespace Arcadecraft.Tests
             float before = 0;
             driver.Then(g =>
                   {
+                      int standUp = GameDriver.FirstStandUpMachineOf(g, 1980);
                       g.Customize_UpgradeArcadesPowerBox(20);
-                      for (int i = 0; i < 8; i++) Spawn(g, StandUp(g));
+                      for (int i = 0; i < 8; i++) GameDriver.SpawnMachine(g, standUp);
                       g.AddMoney(20000);
-                      Buy(g, StandUp(g));
-                      Buy(g, StandUp(g));
+                      Buy(g, standUp);
+                      Buy(g, standUp);
                       Assert.True(g.IsEmployeesOptionLocked());
-                      Buy(g, StandUp(g));
+                      Buy(g, standUp);
                       Assert.Equal(12, g.mArcadeRoom.mArcadeMachines.Count);
                       Assert.False(g.IsEmployeesOptionLocked());
                       Assert.Equal(0f, g.GetTotalCostOfAllEmployeeSalaryThisMonth());
                   })
                   // Pause menu, EMPLOYEES, the change boy, YES.
-                  .PressUntil(Keys.Escape, g => g.IsPauseMenuEnabled(), 10)
-                  .Wait(0.5).Press(Keys.Down, Keys.Down, Keys.Enter).WaitFor(g => g.IsEmployeesMenuEnabled())
+                  .OpenPauseMenuRow(2).WaitFor(g => g.IsEmployeesMenuEnabled())
                   .Wait(0.5).Press(Keys.Enter).WaitFor(g => g.IsConfirmationDialogEnabled())
                   .Press(Keys.Down, Keys.Enter).WaitFor(g => g.IsChangeBoyEmployeeEnabled())
                   .Then(g =>
                   {
                       Assert.Equal(800f, g.GetTotalCostOfAllEmployeeSalaryThisMonth());
-                      CloseDialogs(g);
+                      GameDriver.CloseDialogsAndRunTheSim(g);
                       Assert.False(g.IsEmployeesMenuEnabled() || g.IsPauseMenuEnabled());
                       Machine(g).SetMoneyInCoinBox(600f);
                       before = g.GetCurrentCurrency();
                   })
                   .WaitFor(g => Machine(g).GetCurrentDamageType() == Damage.DAMAGE_TYPE__COIN_BOX_FULL)
-                  .Then(CloseDialogs)
+                  .Then(GameDriver.CloseDialogsAndRunTheSim)
                   .WaitFor(g => g.ChangeBoy_IsEmptyingThisMachine(0), 10)
                   .WaitFor(g => !g.ChangeBoy_IsEmptying(), 15)
                   .Then(g =>
@@ -363,29 +289,24 @@ namespace Arcadecraft.Tests
                       Assert.Equal(Damage.DAMAGE_TYPE__INVALID, Machine(g).GetCurrentDamageType());
                       Assert.Equal(before + 600f, g.GetCurrentCurrency(), 1);
                       before = g.GetCurrentCurrency();
-                      GameDriver self = null;
-                      foreach (IGameComponent c in g.Components) self = c as GameDriver ?? self;
-                      self.Enabled = false;
-                      try { g.DEBUG_SimAheadOneMonth(Frame); } finally { self.Enabled = true; }
+                      GameDriver.RunWithTheDriverSittingOut(g, g.DEBUG_SimAheadOneMonth);
                       Assert.Equal(2, g.GetCurrentMonth());
-                      CloseDialogs(g);
-                      Assert.True(g.SaveGame(Frame));
+                      GameDriver.CloseDialogsAndRunTheSim(g);
+                      Assert.True(g.SaveGame(GameDriver.OneFrame));
                   })
                   // Let go: pause menu, EMPLOYEES, FIRE, YES.
-                  .PressUntil(Keys.Escape, g => g.IsPauseMenuEnabled(), 10)
-                  .Wait(0.5).Press(Keys.Down, Keys.Down, Keys.Enter).WaitFor(g => g.IsEmployeesMenuEnabled())
+                  .OpenPauseMenuRow(2).WaitFor(g => g.IsEmployeesMenuEnabled())
                   .Wait(0.5).Press(Keys.Enter).WaitFor(g => g.IsConfirmationDialogEnabled())
                   .Press(Keys.Down, Keys.Enter).WaitFor(g => !g.IsChangeBoyEmployeeEnabled())
                   .Then(g => Assert.False(g.ChangeBoy_IsEmptying()))
                   .Run();
 
-            string save = driver.SaveFile("ArcadeGame.txt");
-            BinaryReader r = Section(save, "EMPLOYEES");
+            BinaryReader r = driver.ReadSaveSection("EMPLOYEES");
             Assert.False(r.ReadBoolean());
             Assert.True(r.ReadBoolean());
             Assert.True(r.ReadBoolean());
             Assert.Equal(1980, r.ReadInt32());
-            Assert.Contains("Employee Salary: $800.00", SummaryLines(save, 1));
+            Assert.Contains("Employee Salary: $800.00", SummaryLines(driver, 1));
         }
 
         [Fact]
@@ -400,14 +321,14 @@ namespace Arcadecraft.Tests
                     m.SetMoneyInCoinBox(250f);
                     Assert.True(m.IsValidTimeToEmptyCoinBox(true));
                     // Not while its info panel is open.
-                    g.mArcadeRoom.ToggleMachineInfo(Frame);
+                    g.mArcadeRoom.ToggleMachineInfo(GameDriver.OneFrame);
                 })
                 .WaitFor(g => g.IsMachineInfoEnabled())
                 .Then(g =>
                 {
                     ArcadeMachineEntity m = Machine(g);
                     Assert.False(m.IsValidTimeToEmptyCoinBox(true));
-                    g.mArcadeRoom.ToggleMachineInfo(Frame);
+                    g.mArcadeRoom.ToggleMachineInfo(GameDriver.OneFrame);
                 })
                 .WaitFor(g => !g.IsMachineInfoEnabled())
                 .Then(g =>
@@ -424,20 +345,20 @@ namespace Arcadecraft.Tests
                     g.SubtractMoney(g.GetCurrentCurrency() + 1);
                     Assert.True(m.IsValidTimeToEmptyCoinBox(true));
                     // A machine broken otherwise than by a full box is not his.
-                    m.HandleDamageToMachine(Frame, Damage.DAMAGE_TYPE__MONITOR);
-                    CloseDialogs(g);
+                    m.HandleDamageToMachine(GameDriver.OneFrame, Damage.DAMAGE_TYPE__MONITOR);
+                    GameDriver.CloseDialogsAndRunTheSim(g);
                     Assert.False(m.IsValidTimeToEmptyCoinBox(true));
 
                     // 800 a month, 50 more for each year since the hire; nothing once let go and a month has begun.
-                    g.mEmployeesMenu.HireChangeBoyConfirmed(Frame);
-                    CloseDialogs(g);
+                    g.mEmployeesMenu.HireChangeBoyConfirmed(GameDriver.OneFrame);
+                    GameDriver.CloseDialogsAndRunTheSim(g);
                     Assert.Equal(800f, g.GetTotalCostOfAllEmployeeSalaryThisMonth());
                     g.SetCurrentYear(g.GetCurrentYear() + 2);
                     Assert.Equal(900f, g.GetTotalCostOfAllEmployeeSalaryThisMonth());
-                    g.mEmployeesMenu.FireChangeBoyConfirmed(Frame);
-                    CloseDialogs(g);
+                    g.mEmployeesMenu.FireChangeBoyConfirmed(GameDriver.OneFrame);
+                    GameDriver.CloseDialogsAndRunTheSim(g);
                     Assert.Equal(900f, g.GetTotalCostOfAllEmployeeSalaryThisMonth());
-                    g.mEmployeesMenu.NewMonthStarting(Frame);
+                    g.mEmployeesMenu.NewMonthStarting(GameDriver.OneFrame);
                     Assert.Equal(0f, g.GetTotalCostOfAllEmployeeSalaryThisMonth());
                 })
                 .Run();

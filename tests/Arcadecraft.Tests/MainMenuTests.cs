@@ -2,12 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Microsoft.Win32;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
-using Actions = Arcadecraft.ArcadecraftGame.Actions;
 using Menu = Arcadecraft.MainMenu.Actions;
 
 namespace Arcadecraft.Tests
@@ -16,22 +14,10 @@ namespace Arcadecraft.Tests
     {
         private const string VIDEO_KEY = @"Software\Examplesoft\Arcadecraft";
 
-        private static GameDriver ToMainMenu(GameDriver driver)
-        {
-            return driver.WaitFor(g => g.GetGameState() == Actions.GAMESTATE_PRESS_START_SCREEN)
-                         .PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
-                         .PressUntil(Keys.Enter, g => g.mMainMenu.IsInitialButtonPressedOnCleanMenu());
-        }
-
         private static GameDriver ToOptions(GameDriver driver)
         {
-            return ToMainMenu(driver).Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter)
+            return driver.ToMainMenuRows().Press(Keys.Down, Keys.Down, Keys.Down, Keys.Enter)
                                      .WaitFor(g => g.mMainMenu.mState == Menu.MENU_OPTIONS_PANEL);
-        }
-
-        private static object Field(object owner, string name)
-        {
-            return owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
         }
 
         // Mono keeps the registry in one file that other programs' runs rewrite too: a read that finds the
@@ -109,7 +95,7 @@ namespace Arcadecraft.Tests
             var tampered = new List<bool>();
             bool invertAfterOneZero = true;
             float musicAfterOneZero = 0;
-            ToMainMenu(driver)
+            driver.ToMainMenuRows()
                 .Then(g =>
                 {
                     g.SaveGameOptions();
@@ -125,13 +111,13 @@ namespace Arcadecraft.Tests
                     g.SetUserPreferences_InvertXAxis(true);
                     File.WriteAllText(driver.SaveFile("Options.txt"), string.Join("\n", oneZero));
                     results.Add(g.LoadGameOptions());
-                    tampered.Add((bool)Field(g, "mFileHasBeenTamperedWith"));
+                    tampered.Add(GameDriver.FieldValue<bool>(g, "mFileHasBeenTamperedWith"));
                     invertAfterOneZero = g.GetUserPreferences_InvertXAxis();
                     musicAfterOneZero = g.GetUserPreferences_MusicVolume();
 
                     File.WriteAllText(driver.SaveFile("Options.txt"), written.Substring(0, written.Length - sum.Length) + "99");
                     results.Add(g.LoadGameOptions());
-                    tampered.Add((bool)Field(g, "mFileHasBeenTamperedWith"));
+                    tampered.Add(GameDriver.FieldValue<bool>(g, "mFileHasBeenTamperedWith"));
 
                     File.WriteAllText(driver.SaveFile("Options.txt"), string.Join("\n", lines.Take(7)));
                     results.Add(g.LoadGameOptions());
@@ -227,7 +213,7 @@ namespace Arcadecraft.Tests
                 .WaitFor(g => g.IsMessageDialogEnabled())
                 .Then(g =>
                 {
-                    message = ((MessageDialog)Field(g, "mMessageDialog")).GetCurrentMessage();
+                    message = GameDriver.CurrentMessage(g);
                     matched = g.GetMachineIndexThatMatchesKeyCode("ABC123");
                 })
                 .PressUntil(Keys.Enter, g => !g.IsMessageDialogEnabled())
@@ -260,7 +246,7 @@ namespace Arcadecraft.Tests
             GameDriver driver = GameDriver.Create();
             var pages = new List<int>();
             int loadedCount = 0;
-            ToMainMenu(driver)
+            driver.ToMainMenuRows()
                 .Then(g =>
                 {
                     Scoreboards boards = g.GetScoreboards();
@@ -276,10 +262,10 @@ namespace Arcadecraft.Tests
                 })
                 .Press(Keys.Down, Keys.Enter)                                       // HIGHSCORES
                 .WaitFor(g => g.mMainMenu.mState == Menu.MENU_SUBMENU_SCOREBOARDS)
-                .Press(Keys.Down).Then(g => pages.Add((int)Field(g.GetScoreboards(), "mCurrentScoreboardPage")))
-                .Press(Keys.Down).Then(g => pages.Add((int)Field(g.GetScoreboards(), "mCurrentScoreboardPage")))
-                .Press(Keys.Down).Then(g => pages.Add((int)Field(g.GetScoreboards(), "mCurrentScoreboardPage")))
-                .Press(Keys.Up).Then(g => pages.Add((int)Field(g.GetScoreboards(), "mCurrentScoreboardPage")))
+                .Press(Keys.Down).Then(g => pages.Add(GameDriver.FieldValue<int>(g.GetScoreboards(), "mCurrentScoreboardPage")))
+                .Press(Keys.Down).Then(g => pages.Add(GameDriver.FieldValue<int>(g.GetScoreboards(), "mCurrentScoreboardPage")))
+                .Press(Keys.Down).Then(g => pages.Add(GameDriver.FieldValue<int>(g.GetScoreboards(), "mCurrentScoreboardPage")))
+                .Press(Keys.Up).Then(g => pages.Add(GameDriver.FieldValue<int>(g.GetScoreboards(), "mCurrentScoreboardPage")))
                 .Press(Keys.Escape)
                 .WaitFor(g => g.mMainMenu.mState == Menu.MENU_MAIN_PANEL)
                 .Run();
@@ -377,7 +363,7 @@ namespace Arcadecraft.Tests
             bool screen = false, shortFileLoaded = true;
             bool[] steam = null;
             string[] fallback = null;
-            ToMainMenu(driver)
+            driver.ToMainMenuRows()
                 .Press(Keys.Down, Keys.Down, Keys.Enter)                            // MILESTONES
                 .WaitFor(g => g.mMainMenu.mState == Menu.MENU_SUBMENU_MILESTONES)
                 .Then(g =>

@@ -1,9 +1,4 @@
-using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
-using System.Text;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Xunit;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
@@ -14,70 +9,22 @@ namespace Arcadecraft.Tests
 {
     public class NewGameTests
     {
-        // From the press-start screen to the main menu's full list of rows.
-        private static GameDriver ToMainMenu(GameDriver driver)
-        {
-            return driver.WaitFor(g => g.GetGameState() == Actions.GAMESTATE_PRESS_START_SCREEN)
-                         .PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
-                         .Wait(1).Press(Keys.Enter);
-        }
-
-        // Presses the key every half second until the game reaches the condition (book-keeper pages
-        // that first finish their typing, fades that ignore input).
-        private static GameDriver PressEvery(GameDriver driver, Keys key, Func<ArcadecraftGame, bool> condition)
-        {
-            DateTime last = DateTime.MinValue, start = DateTime.UtcNow;
-            return driver.WaitFor(g =>
-            {
-                if (condition(g)) return true;
-                if ((DateTime.UtcNow - start).TotalSeconds > 40) throw new TimeoutException("pressed " + key + " in " + g.GetGameState());
-                if ((DateTime.UtcNow - last).TotalSeconds >= 0.5)
-                {
-                    last = DateTime.UtcNow;
-                    Form form = (Form)Control.FromHandle(g.Window.Handle);
-                    KeyEventArgs args = new KeyEventArgs((System.Windows.Forms.Keys)(int)key);
-                    form.BeginInvoke((Action)(() =>
-                    {
-                        typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-                        typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-                    }));
-                }
-                return false;
-            }, 60);
-        }
-
-        // The reader placed just after a section tag of the save (a length-prefixed string).
-        private static BinaryReader At(byte[] save, string tag)
-        {
-            byte[] t = Encoding.UTF8.GetBytes(tag);
-            for (int i = 0; i + t.Length < save.Length; i++)
-            {
-                if (save[i] == t.Length && save.Skip(i + 1).Take(t.Length).SequenceEqual(t))
-                {
-                    BinaryReader reader = new BinaryReader(new MemoryStream(save));
-                    reader.BaseStream.Position = i + 1 + t.Length;
-                    return reader;
-                }
-            }
-            throw new Exception("no " + tag + " section");
-        }
-
         [Fact]
         public void NewGameReachesTheArcadeAndSavesTheTypedName()
         {
             GameDriver driver = GameDriver.Create();
-            ToMainMenu(driver)
+            driver.ToMainMenuRows()
                 .Press(Keys.Enter)
                 .WaitFor(g => g.mMainMenu.mState == MainMenu.Actions.MENU_CHARACTER_SELECT)
                 .Press(Keys.Right, Keys.Enter)
                 .WaitFor(g => g.IsConfirmationDialogEnabled())
                 .Press(Keys.Down, Keys.Enter)
-                .WaitFor(g => g.GetGameState() == Actions.GAMESTATE_GAME_YEAR_CHANGE);
-            PressEvery(driver, Keys.Enter, g => g.IsNameEntryState())
+                .WaitFor(g => g.GetGameState() == Actions.GAMESTATE_GAME_YEAR_CHANGE)
+                .PressUntil(Keys.Enter, g => g.IsNameEntryState(), 40)
                 .Wait(1).Type("ZAPPEX").Press(Keys.Back).Type("R").Press(Keys.Enter)
                 .WaitFor(g => g.IsBookKeeperDialogEnabled())
-                .Then(g => Assert.Equal(Chapters.BOOKKEEPER_CHAPTER__GOOD_ARCADE_NAME, g.mBookKeeper.GetCurrentChapter()));
-            PressEvery(driver, Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME)
+                .Then(g => Assert.Equal(Chapters.BOOKKEEPER_CHAPTER__GOOD_ARCADE_NAME, g.mBookKeeper.GetCurrentChapter()))
+                .PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME, 40)
                 .WaitFor(g => File.Exists(driver.SaveFile("ArcadeGame.txt")) && File.Exists(driver.SaveFile("Options.txt")))
                 .Run();
 
@@ -93,9 +40,9 @@ namespace Arcadecraft.Tests
             header.ReadDouble();
             Assert.Equal(1980, header.ReadInt32());
             Assert.Equal(1, header.ReadInt32());
-            Assert.Equal(12000f, At(save, "CURRENCY").ReadSingle());
+            Assert.Equal(12000f, GameDriver.SaveSection(save, "CURRENCY").ReadSingle());
 
-            BinaryReader room = At(save, "ARCADE_ROOM");
+            BinaryReader room = GameDriver.SaveSection(save, "ARCADE_ROOM");
             room.ReadBytes(room.ReadInt32());   // a placed-once flag per store machine
             Assert.Equal(0, room.ReadInt32());  // machines in the arcade
             room.ReadBytes(1 + 1 + 4 + 1 + 1 + 4 + 4 + 4 + 1 + 1);
@@ -109,7 +56,7 @@ namespace Arcadecraft.Tests
         public void BadNamesAreRefusedWithNoSaveAndNameEntryComesBack()
         {
             GameDriver driver = GameDriver.Create();
-            ToMainMenu(driver)
+            driver.ToMainMenuRows()
                 .Then(g =>
                 {
                     NameEntryDialog names = g.mMainMenu.mNameEntryDialog;
@@ -132,8 +79,8 @@ namespace Arcadecraft.Tests
                 {
                     Assert.Equal(Chapters.BOOKKEEPER_CHAPTER__BAD_ARCADE_NAME, g.mBookKeeper.GetCurrentChapter());
                     Assert.Equal("", g.GetArcadeName());
-                });
-            PressEvery(driver, Keys.Enter, g => g.IsNameEntryState())
+                })
+                .PressUntil(Keys.Enter, g => g.IsNameEntryState(), 40)
                 .Then(g => Assert.False(File.Exists(driver.SaveFile("ArcadeGame.txt"))))
                 .Run();
         }
@@ -142,14 +89,15 @@ namespace Arcadecraft.Tests
         // goes into the arcade, where it saves (ARCADE_ROOM is written only once the arcade is set up).
         private static GameDriver SaveInTheArcade(GameDriver driver, string name)
         {
-            ToMainMenu(driver).Then(g =>
-            {
-                g.SetArcadeName(name);
-                g.mAvatarManager.mSignedInPlayerIndex = 5;
-                g.SetBookKeeperTutorialState();
-                g.EnableBookKeeperDialog(Chapters.BOOKKEEPER_CHAPTER__GOOD_ARCADE_NAME, new GameTime());
-            });
-            return PressEvery(driver, Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME)
+            return driver.ToMainMenuRows()
+                .Then(g =>
+                {
+                    g.SetArcadeName(name);
+                    g.mAvatarManager.mSignedInPlayerIndex = 5;
+                    g.SetBookKeeperTutorialState();
+                    g.EnableBookKeeperDialog(Chapters.BOOKKEEPER_CHAPTER__GOOD_ARCADE_NAME, new GameTime());
+                })
+                .PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME, 40)
                 .WaitFor(g => File.Exists(driver.SaveFile("ArcadeGame.txt")));
         }
 
@@ -182,7 +130,7 @@ namespace Arcadecraft.Tests
             byte[] before = File.ReadAllBytes(first.SaveFile("ArcadeGame.txt"));
 
             GameDriver driver = GameDriver.Create(first.SaveRoot);
-            ToMainMenu(driver)
+            driver.ToMainMenuRows()
                 .Then(g => Assert.Equal("OLDNAME", g.GetArcadeName()))
                 .Press(Keys.Down, Keys.Enter)   // START NEW GAME, below RESUME GAME
                 .WaitFor(g => g.IsConfirmationDialogEnabled())

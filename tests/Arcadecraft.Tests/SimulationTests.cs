@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Text;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Xunit;
 using Keys = Microsoft.Xna.Framework.Input.Keys;
@@ -16,78 +14,13 @@ namespace Arcadecraft.Tests
     // change and the end of the game, driven through the game's own update and debug methods.
     public class SimulationTests
     {
-        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1.0 / 60.0));
         private static readonly GameTime Week = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(37.5));
 
-        // A new arcade named SIMTEST entered through the game's own transition, with one 1980 machine
-        // bought at the debug price and dropped on the floor cell under the grid selector.
+        // A new arcade named SIMTEST with one 1980 machine on the floor.
         private static GameDriver NewArcadeWithAMachine(GameDriver driver)
         {
-            return driver.WaitFor(g => g.GetGameState() == Actions.GAMESTATE_PRESS_START_SCREEN)
-                .PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
-                .Then(g => { g.SetArcadeName("SIMTEST"); g.mGameTransitioners.TransitionFromMainMenuToGame(Frame); })
-                .WaitFor(g => g.GetGameState() == Actions.GAMESTATE_GAME && g.IsArcadeRoomStateReady())
-                .Then(g =>
-                {
-                    CloseDialogs(g);
-                    Assert.True(g.DEBUG_BuyArcadeMachine(Frame, FirstMachineOf(g, 1980)));
-                    g.mArcadeRoom.DropMachine(Frame);
-                    CloseDialogs(g);
-                    Assert.Equal(1, g.mArcadeRoom.GetNumberOfMachinesOnTheFloor_ExcludingStorageRoom());
-                });
-        }
-
-        private static int FirstMachineOf(ArcadecraftGame g, int year)
-        {
-            for (int i = 0; ; i++)
-            {
-                ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(i);
-                if (d.mReleaseYear == year && d.mType == ArcadeMachineDefinition.Types.ARCADE_MACHINE_TYPE_STANDUP_1_PLAYER) return i;
-            }
-        }
-
-        private static void CloseDialogs(ArcadecraftGame g)
-        {
-            while (g.IsBookKeeperDialogEnabled()) g.DisableBookKeeperDialog(Frame);
-            g.mBookkeeperDialog_Queue.Clear();
-            g.mMessageBox_Queue.Clear();
-            g.EnableSimEngine();
-        }
-
-        // The debug "ahead" functions run the game's Update, which updates every component: the driver
-        // sits out meanwhile so its script does not run inside itself.
-        private static void Ahead(ArcadecraftGame g, Action<GameTime> debug)
-        {
-            GameDriver driver = null;
-            foreach (IGameComponent c in g.Components) driver = c as GameDriver ?? driver;
-            driver.Enabled = false;
-            try { debug(Frame); } finally { driver.Enabled = true; }
-        }
-
-        // Presses the key every half second (game time) until the condition holds.
-        private static GameDriver PressQuickly(GameDriver driver, Keys key, Func<ArcadecraftGame, bool> condition, double seconds = 20)
-        {
-            double start = -1, last = -1;
-            return driver.WaitFor(g =>
-            {
-                double now = g.mLastGameTime.TotalGameTime.TotalSeconds;
-                if (start < 0) start = now;
-                if (condition(g)) return true;
-                if (now - start > seconds) throw new TimeoutException("pressed " + key + " in " + g.GetGameState());
-                if (now - last >= 0.5) { last = now; Post(g, key); }
-                return false;
-            }, seconds + 5);
-        }
-
-        private static void Post(ArcadecraftGame g, Keys key)
-        {
-            Form form = (Form)Control.FromHandle(g.Window.Handle);
-            KeyEventArgs args = new KeyEventArgs((System.Windows.Forms.Keys)(int)key);
-            form.BeginInvoke((Action)(() =>
-            {
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-            }));
+            return driver.EnterANewArcadeWithAStandUpMachine("SIMTEST")
+                .Then(g => Assert.Equal(1, g.mArcadeRoom.GetNumberOfMachinesOnTheFloor_ExcludingStorageRoom()));
         }
 
         private static bool Showing(ArcadecraftGame g, Chapters chapter)
@@ -107,7 +40,7 @@ namespace Arcadecraft.Tests
                     before = g.GetCurrentCurrency();
                     power = g.GetTotalCostOfMaintainingAllMachinesPerMonth();
                     Assert.True(power > 0);
-                    Ahead(g, g.DEBUG_SimAheadOneMonth);
+                    GameDriver.RunWithTheDriverSittingOut(g, g.DEBUG_SimAheadOneMonth);
                     Assert.Equal(2, g.GetCurrentMonth());
                     Assert.True(g.GetArcadeMachine_FromArcadeRoomIndex(0).mArcadeMachinePopularity.mCurrentPopularity > 0);
                 })
@@ -138,8 +71,8 @@ namespace Arcadecraft.Tests
                     Assert.Equal(1980, g.GetCurrentYear());
                     Assert.False(g.IsSimEngineEnabled());
                 });
-            PressQuickly(driver, Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME_YEAR_CHANGE);
-            PressQuickly(driver, Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME && g.IsBookKeeperDialogEnabled())
+            driver.PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME_YEAR_CHANGE);
+            driver.PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_GAME && g.IsBookKeeperDialogEnabled())
                 .Then(g =>
                 {
                     Assert.Equal(1981, g.GetCurrentYear());
@@ -163,7 +96,7 @@ namespace Arcadecraft.Tests
                 {
                     g.SetCurrentYear(1987);
                     g.SetCurrentMonth(12);
-                    g.SaveGame(Frame);
+                    g.SaveGame(GameDriver.OneFrame);
                     money = g.GetCurrentCurrency();
                     for (int week = 0; week < 4; week++) g.mSimEngine.Update(Week);
                     Assert.True(Showing(g, Chapters.BOOKKEEPER_CHAPTER__END_OF_GAME));
@@ -175,7 +108,7 @@ namespace Arcadecraft.Tests
                 })
                 .Wait(1)
                 .Then(g => Assert.True(File.Exists(driver.SaveFile("ArcadeGame.txt"))));
-            PressQuickly(driver, Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
+            driver.PressUntil(Keys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU)
                 .Wait(1)
                 .Run();
 
@@ -234,7 +167,7 @@ namespace Arcadecraft.Tests
                     Assert.Equal(rate * 2 * g.GetArcadePopularity() * p.mCurrentPopularity, m.GetMoneyInCoinBox() - coins, 3);
 
                     // The book keeper speaks on the code's dates: the loan reminder in June 1981.
-                    CloseDialogs(g);
+                    GameDriver.CloseDialogsAndRunTheSim(g);
                     g.SetCurrentYear(1981); g.SetCurrentMonth(5);
                     for (int week = 0; week < 4; week++) { g.EnableSimEngine(); g.mSimEngine.Update(Week); }
                     Assert.Equal(6, g.GetCurrentMonth());
@@ -278,13 +211,8 @@ namespace Arcadecraft.Tests
                     Assert.Equal("CURRENCY", r.ReadString());
                     s.Money = r.ReadSingle();
                 }
-                byte[] tag = Encoding.UTF8.GetBytes("\u0008COIN_BOX");
-                for (int i = 0; i + tag.Length + 4 <= bytes.Length; i++)
-                {
-                    int k = 0;
-                    while (k < tag.Length && bytes[i + k] == tag[k]) k++;
-                    if (k == tag.Length) s.CoinBoxes.Add(BitConverter.ToSingle(bytes, i + tag.Length));
-                }
+                for (int at = GameDriver.PositionAfterSaveTag(bytes, "COIN_BOX"); at != -1; at = GameDriver.PositionAfterSaveTag(bytes, "COIN_BOX", at))
+                    s.CoinBoxes.Add(BitConverter.ToSingle(bytes, at));
                 return s;
             }
         }

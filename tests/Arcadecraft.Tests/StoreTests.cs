@@ -1,143 +1,33 @@
-using System;
 using System.IO;
 using System.Text;
-using System.Reflection;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Xunit;
 using XnaKeys = Microsoft.Xna.Framework.Input.Keys;
-using Actions = Arcadecraft.ArcadecraftGame.Actions;
 
 namespace Arcadecraft.Tests
 {
     public class StoreTests
     {
-        // Presses the key every half second until the game reaches the condition.
-        private static GameDriver Spam(GameDriver driver, XnaKeys key, Func<ArcadecraftGame, bool> condition, double seconds = 30)
-        {
-            int last = 0;
-            return driver.WaitFor(g =>
-            {
-                if (condition(g)) return true;
-                if (Environment.TickCount - last >= 500) { last = Environment.TickCount; Send(g, key); }
-                return false;
-            }, seconds);
-        }
-
-        private static void Send(ArcadecraftGame game, XnaKeys key)
-        {
-            Form form = (Form)Control.FromHandle(game.Window.Handle);
-            KeyEventArgs args = new KeyEventArgs((Keys)(int)key);
-            form.BeginInvoke((Action)(() =>
-            {
-                typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-                typeof(Control).GetMethod("OnKeyUp", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { args });
-            }));
-        }
-
-        private static bool InArcade(ArcadecraftGame g)
-        {
-            return g.GetGameState() == Actions.GAMESTATE_GAME && !g.IsBookKeeperDialogEnabled() && !g.IsMessageDialogEnabled()
-                && !g.IsConfirmationDialogEnabled() && !g.IsFadingToBlack() && !g.IsPauseMenuEnabled() && !g.IsStoreMenuActive();
-        }
-
-        // A new game from the main menu with Enter through character select (Down for YES), the year slate,
-        // the book-keeper's pages and the name entry, until the arcade is free of dialogs.
-        private static GameDriver NewGame()
-        {
-            GameDriver driver = GameDriver.Create();
-            driver.WaitFor(g => g.GetGameState() == Actions.GAMESTATE_PRESS_START_SCREEN);
-            Spam(driver, XnaKeys.Enter, g => g.GetGameState() == Actions.GAMESTATE_MAIN_MENU);
-            Spam(driver, XnaKeys.Enter, g => g.IsConfirmationDialogEnabled());
-            driver.Press(XnaKeys.Down, XnaKeys.Enter);
-            Spam(driver, XnaKeys.Enter, InArcade, 60).Wait(1);
-            return Spam(driver, XnaKeys.Enter, InArcade, 30);
-        }
-
-        // Moves the grid selector with the arrow keys (front-wall camera: Up is a lower height, Right a
-        // higher width) along a shortest way over the cells the selector may enter, until it stands on the cell.
-        private static GameDriver MoveTo(GameDriver driver, Func<ArcadecraftGame, Point> cell)
-        {
-            int last = 0;
-            return driver.WaitFor(g =>
-            {
-                Point target = cell(g), at = new Point(g.GetCurrentGridHeightPosition(), g.GetCurrentGridWidthPosition());
-                if (at == target) return true;
-                if (Environment.TickCount - last < 300) return false;
-                last = Environment.TickCount;
-                Point next = NextStep(g, at, target);
-                Send(g, next.X < at.X ? XnaKeys.Up : next.X > at.X ? XnaKeys.Down : next.Y < at.Y ? XnaKeys.Left : XnaKeys.Right);
-                return false;
-            }, 20);
-        }
-
-        private static Point NextStep(ArcadecraftGame g, Point from, Point to)
-        {
-            bool carrying = g.mArcadeRoom.mState == ArcadeRoom.Actions.ARCADE_ROOM_STATE_EDITING_ARCADE_MACHINE;
-            System.Collections.Generic.Dictionary<Point, Point> cameFrom = new System.Collections.Generic.Dictionary<Point, Point>();
-            System.Collections.Generic.Queue<Point> queue = new System.Collections.Generic.Queue<Point>();
-            queue.Enqueue(to);
-            cameFrom[to] = to;
-            while (queue.Count > 0)
-            {
-                Point p = queue.Dequeue();
-                foreach (Point n in new[] { new Point(p.X - 1, p.Y), new Point(p.X + 1, p.Y), new Point(p.X, p.Y - 1), new Point(p.X, p.Y + 1) })
-                {
-                    if (n == from) return p;
-                    if (!cameFrom.ContainsKey(n) && g.mArcadeRoom.mGridSelector.IsVirtualGridPositionAvailable(n.X, n.Y, carrying, true, false))
-                    {
-                        cameFrom[n] = p;
-                        queue.Enqueue(n);
-                    }
-                }
-            }
-            throw new InvalidOperationException("no way from " + from + " to " + to);
-        }
-
-        // Enter through the dialogs a step brings up (tutorial pages, the storage room's message).
-        private static GameDriver Settle(GameDriver driver)
-        {
-            driver.Wait(1);
-            Spam(driver, XnaKeys.Enter, InArcade).Wait(1);
-            return Spam(driver, XnaKeys.Enter, InArcade);
-        }
-
-        private static Point Cell(ArcadeMachineEntity machine)
-        {
-            return new Point(machine.GetCurrentGridHeightPosition(), machine.GetCurrentGridWidthPosition());
-        }
-
         private static int ExplosionParticles(ArcadecraftGame g)
         {
-            object explosion = typeof(ArcadecraftGame).GetField("mcExplosionParticleSystem", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g);
+            object explosion = GameDriver.FieldValue(g, "mcExplosionParticleSystem");
             return (int)explosion.GetType().GetProperty("NumberOfActiveParticles").GetValue(explosion);
-        }
-
-        private static GameDriver BuyFirstMachine(GameDriver driver, int count)
-        {
-            Spam(driver, XnaKeys.Escape, g => g.IsPauseMenuEnabled());
-            Spam(driver, XnaKeys.Enter, g => g.IsStoreMenuActive());
-            Spam(driver, XnaKeys.Enter, g => g.mStoreManager.IsManufacturersGamesActive());
-            Spam(driver, XnaKeys.Enter, g => g.IsConfirmationDialogEnabled());
-            driver.Press(XnaKeys.Down, XnaKeys.Enter);
-            driver.WaitFor(g => g.mArcadeRoom.mArcadeMachines.Count == count);
-            return Spam(driver, XnaKeys.Escape, InArcade);
         }
 
         [Fact]
         public void BuyTwoPlaceOneRotatedSellTheOtherAndSave()
         {
-            GameDriver driver = NewGame();
+            GameDriver driver = GameDriver.Create().StartNewGame("ARCADE");
             string title = null;
             float price = 0;
-            BuyFirstMachine(driver, 1);
+            driver.BuyTheStoresFirstMachine(1);
             driver.Then(g =>
             {
                 title = g.mArcadeRoom.mArcadeMachines[0].GetFakeGameTitle_FIXED();
                 price = g.GetCurrentPurchasePrice(g.GetArcadeMachineStoreIndex_FromGameTitle(title));
                 Assert.Equal(12000 - price, g.GetCurrentCurrency());
             });
-            BuyFirstMachine(driver, 2);
+            driver.BuyTheStoresFirstMachine(2);
             driver.Then(g => Assert.Equal(12000 - 2 * price, g.GetCurrentCurrency()));
             ArcadeMachineEntity first = null, second = null;
             driver.Then(g =>
@@ -148,9 +38,9 @@ namespace Arcadecraft.Tests
                 Assert.True(g.mArcadeRoom.IsMachineInStorageRoom(1));
             });
             // Pick the first up from the storage room, carry it to (4,6), turn it clockwise and drop it there.
-            MoveTo(driver, g => Cell(first));
+            driver.MoveGridSelectorTo(g => GameDriver.GridCellOf(first));
             driver.Press(XnaKeys.Enter).WaitFor(g => g.mArcadeRoom.mState == ArcadeRoom.Actions.ARCADE_ROOM_STATE_EDITING_ARCADE_MACHINE);
-            MoveTo(driver, g => new Point(4, 6)).Press(XnaKeys.E);
+            driver.MoveGridSelectorTo(g => new Point(4, 6)).Press(XnaKeys.E);
             driver.Then(g => Assert.Equal(0, ExplosionParticles(g)));
             driver.Press(XnaKeys.Enter).WaitFor(g => ExplosionParticles(g) > 0, 2).WaitFor(g => ExplosionParticles(g) == 0, 10);
             driver.Then(g =>
@@ -161,16 +51,16 @@ namespace Arcadecraft.Tests
                 Assert.Equal(270f, first.GetRotation());
                 Assert.True(first.IsActive());
             });
-            Settle(driver);
+            driver.SettleInTheArcade();
             // Sell the second from the machine info's SELL row, with YES.
             float sellPrice = 0;
-            MoveTo(driver, g => Cell(second));
+            driver.MoveGridSelectorTo(g => GameDriver.GridCellOf(second));
             driver.Then(g => sellPrice = g.CALCULATION_GetCurrentSellPrice(second));
-            Spam(driver, XnaKeys.Tab, g => g.IsMachineInfoEnabled()).Wait(1);
+            driver.PressUntil(XnaKeys.Tab, g => g.IsMachineInfoEnabled()).Wait(1);
             driver.Press(XnaKeys.Down, XnaKeys.Down, XnaKeys.Down, XnaKeys.Enter);
             driver.WaitFor(g => g.IsConfirmationDialogEnabled()).Press(XnaKeys.Down, XnaKeys.Enter);
             driver.WaitFor(g => g.mArcadeRoom.mArcadeMachines.Count == 1);
-            Spam(driver, XnaKeys.Escape, InArcade);
+            driver.PressUntil(XnaKeys.Escape, GameDriver.IsInTheArcadeWithNothingOpen);
             driver.Then(g =>
             {
                 Assert.Same(first, g.mArcadeRoom.mArcadeMachines[0]);
@@ -178,17 +68,16 @@ namespace Arcadecraft.Tests
                 Assert.Equal(12000 - 2 * price + sellPrice, g.GetCurrentCurrency());
             });
             // SAVE GAME from the pause menu.
-            Spam(driver, XnaKeys.Escape, g => g.IsPauseMenuEnabled()).Wait(0.5);
-            driver.Press(XnaKeys.Down, XnaKeys.Down, XnaKeys.Down, XnaKeys.Down, XnaKeys.Down, XnaKeys.Down, XnaKeys.Enter);
+            driver.OpenPauseMenuRow(6);
             driver.WaitFor(g => g.IsMessageDialogEnabled());
             driver.Run();
 
             byte[] save = File.ReadAllBytes(driver.SaveFile("ArcadeGame.txt"));
             using (BinaryReader reader = new BinaryReader(new MemoryStream(save)))
             {
-                reader.BaseStream.Position = After(save, "CURRENCY");
+                reader.BaseStream.Position = GameDriver.PositionAfterSaveTag(save, "CURRENCY");
                 Assert.Equal(12000 - 2 * price + sellPrice, reader.ReadSingle());
-                reader.BaseStream.Position = After(save, "ARCADE_ROOM");
+                reader.BaseStream.Position = GameDriver.PositionAfterSaveTag(save, "ARCADE_ROOM");
                 reader.BaseStream.Position += 4 + reader.ReadInt32();
                 Assert.Equal(1, reader.ReadInt32());
                 Assert.Equal(title, reader.ReadString());
@@ -201,43 +90,21 @@ namespace Arcadecraft.Tests
             Assert.Contains("Sold '" + title + "' for $" + sellPrice.ToString("0,0.00"), text);
         }
 
-        private static string Message(ArcadecraftGame g)
-        {
-            object dialog = typeof(ArcadecraftGame).GetField("mMessageDialog", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(g);
-            return ((MessageDialog)dialog).GetCurrentMessage();
-        }
-
-        // The store indices of the machines the store sells today (released, unlocked, one cell).
-        private static int[] OnSale(ArcadecraftGame g)
-        {
-            System.Collections.Generic.List<int> result = new System.Collections.Generic.List<int>();
-            for (int i = 0; i < g.GetNumArcadeMachinesAvailableInStore(); i++)
-            {
-                ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(i);
-                if (!d.mMachineIsLocked && d.mGridSpaces == 1 && d.mReleaseYear == 1980 && d.mReleaseMonth_Jostled <= g.GetCurrentMonth()) result.Add(i);
-            }
-            return result.ToArray();
-        }
-
+        // Bought as the store's YES does: the machine's index in the arcade room, or -1 where the store refuses.
         private static int Buy(ArcadecraftGame g, int storeIndex)
         {
-            GameTime time = new GameTime();
-            ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(storeIndex);
-            int height = -1, width = -1;
-            float rotation = 0, cost = 0;
-            if (!g.mStoreManager.DoesUserHaveEnoughMoneyAndSpaceInStorageToBuyGame(time, d, d.mCurrentPurchasePrice, ref height, ref width, ref rotation, ref cost)) return -1;
-            g.ConfirmMachineToBuy(d, storeIndex, height, width, rotation, cost);
-            g.BuyMachineConfirmed(time);
+            if (!GameDriver.AskToBuyMachine(g, storeIndex)) return -1;
+            g.BuyMachineConfirmed(new GameTime());
             return g.mArcadeRoom.mArcadeMachines.Count - 1;
         }
 
         [Fact]
         public void StorePricesByAgeAndRefusesWhatCostsTooMuchOrHasNoRoom()
         {
-            GameDriver driver = NewGame();
+            GameDriver driver = GameDriver.Create().StartNewGame("ARCADE");
             driver.Then(g =>
             {
-                int index = OnSale(g)[0];
+                int index = GameDriver.MachinesOnSaleToday(g)[0];
                 ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(index);
                 // A month's depreciation is (NEW - OLDEST) / life off the current price, down to OLDEST; locked
                 // machines keep theirs. The price asked is rounded up to the next $250.
@@ -260,7 +127,7 @@ namespace Arcadecraft.Tests
                 // Too little money: refused with the game's message, nothing bought.
                 g.SetCurrentCurrency(price - 1);
                 Assert.Equal(-1, Buy(g, index));
-                Assert.Equal("You don't have enough money\nto buy this machine.", Message(g));
+                Assert.Equal("You don't have enough money\nto buy this machine.", GameDriver.CurrentMessage(g));
                 Assert.Equal(price - 1, g.GetCurrentCurrency());
                 Assert.Empty(g.mArcadeRoom.mArcadeMachines);
                 g.DisableMessageDialog(new GameTime());
@@ -275,7 +142,7 @@ namespace Arcadecraft.Tests
                 Assert.Equal(6 * price, g.GetCurrentCurrency());
                 for (int i = 0; i < 5 && g.IsMessageDialogEnabled(); i++) g.DisableMessageDialog(new GameTime());
                 Assert.Equal(-1, Buy(g, index));
-                Assert.StartsWith("You don't have enough space in your\nstorage room", Message(g));
+                Assert.StartsWith("You don't have enough space in your\nstorage room", GameDriver.CurrentMessage(g));
                 Assert.Equal(6 * price, g.GetCurrentCurrency());
                 Assert.Equal(4, g.mArcadeRoom.mArcadeMachines.Count);
             });
@@ -285,12 +152,12 @@ namespace Arcadecraft.Tests
         [Fact]
         public void DropRulesWallsMachinesWashroomAndSequels()
         {
-            GameDriver driver = NewGame();
+            GameDriver driver = GameDriver.Create().StartNewGame("ARCADE");
             int a = -1, b = -1;
             ArcadeMachineEntity first = null, second = null;
             driver.Then(g =>
             {
-                int[] sale = OnSale(g);
+                int[] sale = GameDriver.MachinesOnSaleToday(g);
                 // Two different titles of one sequel code.
                 foreach (int i in sale)
                     foreach (int j in sale)
@@ -299,15 +166,15 @@ namespace Arcadecraft.Tests
                 first = g.mArcadeRoom.mArcadeMachines[Buy(g, a)];
                 second = g.mArcadeRoom.mArcadeMachines[Buy(g, b)];
             });
-            Settle(driver);
+            driver.SettleInTheArcade();
             // The first goes onto the washroom square (2,2): it may stand there, but the washroom is blocked.
-            MoveTo(driver, g => Cell(first)).Press(XnaKeys.Enter);
-            MoveTo(driver, g => new Point(g.mEnvironmentManager.WASHROOM_GRID_POSTION__HEIGHT, g.mEnvironmentManager.WASHROOM_GRID_POSTION__WIDTH)).Press(XnaKeys.Enter);
+            driver.MoveGridSelectorTo(g => GameDriver.GridCellOf(first)).Press(XnaKeys.Enter);
+            driver.MoveGridSelectorTo(g => new Point(g.mEnvironmentManager.WASHROOM_GRID_POSTION__HEIGHT, g.mEnvironmentManager.WASHROOM_GRID_POSTION__WIDTH)).Press(XnaKeys.Enter);
             driver.Then(g => Assert.Equal(first.GetMachineIndex(), g.GetMachineIndexOnWashroomSquare()));
-            Settle(driver);
+            driver.SettleInTheArcade();
             // Carrying the second, the selector won't go into a wall (1,1) nor onto the first (2,2).
-            MoveTo(driver, g => Cell(second)).Press(XnaKeys.Enter);
-            MoveTo(driver, g => new Point(2, 1)).Press(XnaKeys.Up, XnaKeys.Right);
+            driver.MoveGridSelectorTo(g => GameDriver.GridCellOf(second)).Press(XnaKeys.Enter);
+            driver.MoveGridSelectorTo(g => new Point(2, 1)).Press(XnaKeys.Up, XnaKeys.Right);
             driver.Then(g => Assert.Equal(new Point(2, 1), new Point(g.GetCurrentGridHeightPosition(), g.GetCurrentGridWidthPosition())));
             // Dropped beside it, the two sequels group, and the popularity shockwave runs.
             driver.Press(XnaKeys.Enter).WaitFor(g => second.GetNumSequelMachinesBesideUs() > 0, 5);
@@ -317,19 +184,6 @@ namespace Arcadecraft.Tests
                 Assert.Equal(first.GetMachinesUniqueGroupCode(), second.GetMachinesUniqueGroupCode());
             });
             driver.Run();
-        }
-
-        // The position just after a section tag written by BinaryWriter.Write(string).
-        private static long After(byte[] data, string tag)
-        {
-            byte[] pattern = Encoding.UTF8.GetBytes((char)tag.Length + tag);
-            for (int i = 0; i + pattern.Length <= data.Length; i++)
-            {
-                int j = 0;
-                while (j < pattern.Length && data[i + j] == pattern[j]) j++;
-                if (j == pattern.Length) return i + j;
-            }
-            throw new InvalidDataException(tag + " not in the save");
         }
     }
 }
