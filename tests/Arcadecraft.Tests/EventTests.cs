@@ -190,28 +190,6 @@ namespace Arcadecraft.Tests
             return -1;
         }
 
-        // The placeholder animation models carry no skinning data, so every avatar's animation fails and he is
-        // sent home; the real ones hold a "Take 001" clip. Each animation gets the one-bone clip the content would.
-        private static void GiveAnimationsTheirClip(ArcadecraftGame g)
-        {
-            AvatarAnimatorBase.tAnimationPoolInfo[] pool = g.mAvatarManager.mAvatarAnimator.mAnimationPool;
-            for (int type = 0; type < pool.Length; type++)
-            {
-                if (pool[type].mAnimationPoolPerType == null) continue;
-                System.Collections.Generic.Dictionary<string, SkinnedModel.AnimationClip> clips = new System.Collections.Generic.Dictionary<string, SkinnedModel.AnimationClip>
-                {
-                    { "Take 001", new SkinnedModel.AnimationClip(TimeSpan.FromSeconds(1), new System.Collections.Generic.List<SkinnedModel.Keyframe> { new SkinnedModel.Keyframe(0, TimeSpan.Zero, Matrix.Identity) }) }
-                };
-                SkinnedModel.SkinningData data = new SkinnedModel.SkinningData(clips, new System.Collections.Generic.List<Matrix> { Matrix.Identity },
-                    new System.Collections.Generic.List<Matrix> { Matrix.Identity }, new System.Collections.Generic.List<int> { -1 });
-                for (int i = 0; i < pool[type].mAnimationPoolPerType.Length; i++)
-                {
-                    pool[type].mAnimationPoolPerType[i] = new SkinnedModel.AnimationPlayer(data, type != (int)AvatarAnimatorBase.AnimationType.AngryAvatar_Fall);
-                    pool[type].mAnimationSkinningData[i] = data;
-                }
-            }
-        }
-
         private static BinaryReader SavedSection(GameDriver driver, ArcadecraftGame g, string tag)
         {
             Assert.True(g.SaveGame(After(0)));
@@ -224,7 +202,7 @@ namespace Arcadecraft.Tests
             GameDriver driver = GameDriver.Create().StartNewGame("ARCADE");
             ArcadeMachineEntity machine = null;
             ArcadeRoom room = null;
-            driver.Then(g => { GiveAnimationsTheirClip(g); room = g.mArcadeRoom; machine = Buy(g); });
+            driver.Then(g => { room = g.mArcadeRoom; machine = Buy(g); });
             // Carried from the storage room to (4,6) and dropped, the machine is switched on.
             driver.SettleInTheArcade();
             driver.MoveGridSelectorTo(g => GameDriver.GridCellOf(machine)).Press(Keys.Enter)

@@ -2,7 +2,9 @@
 // assets here: Load<T> builds placeholders from small source files under RootDirectory and caches them by
 // name. Texture2D: blank, 64x64 unless "<name>.texsize" holds "width height". SpriteFont: "<name>.spritefont"
 // (XNA's font description XML). Model: "<name>.meshes", one mesh a line "Name [cx cy cz radius]" ('#' starts
-// a comment); without the file, one mesh named after the asset. Effect/BasicEffect: blank. Any other type is
+// a comment); without the file, one mesh named after the asset. An animated model's "<name>.clip" holds
+// "seconds clip name": the skinning data the skinned-model processor puts in Model.Tag, one bone at rest
+// with that clip. Effect/BasicEffect: blank. Any other type is
 // made with its (ContentManager, string assetName) constructor or its parameterless one.
 using System;
 using System.Collections.Generic;
@@ -193,7 +195,17 @@ namespace Microsoft.Xna.Framework.Content
                 List<ModelMeshPart> parts = new List<ModelMeshPart> { new ModelMeshPart(new BasicEffect(device)) };
                 meshes.Add(new ModelMesh(names[i], bone, spheres[i], parts));
             }
-            return new Model(root, bones, meshes);
+            Model model = new Model(root, bones, meshes);
+            if (File.Exists(path + ".clip"))
+            {
+                string[] clip = File.ReadAllText(path + ".clip").Trim().Split(new[] { ' ' }, 2);
+                TimeSpan duration = TimeSpan.FromSeconds(double.Parse(clip[0], CultureInfo.InvariantCulture));
+                List<SkinnedModel.Keyframe> rest = new List<SkinnedModel.Keyframe> { new SkinnedModel.Keyframe(0, TimeSpan.Zero, Matrix.Identity) };
+                Dictionary<string, SkinnedModel.AnimationClip> clips = new Dictionary<string, SkinnedModel.AnimationClip>();
+                clips[clip[1]] = new SkinnedModel.AnimationClip(duration, rest);
+                model.Tag = new SkinnedModel.SkinningData(clips, new List<Matrix> { Matrix.Identity }, new List<Matrix> { Matrix.Identity }, new List<int> { -1 });
+            }
+            return model;
         }
 
         // "Name" or "Name cx cy cz radius"; the name may hold spaces.
