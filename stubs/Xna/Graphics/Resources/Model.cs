@@ -119,32 +119,12 @@ namespace Microsoft.Xna.Framework.Graphics
         internal ModelMeshCollection(IList<ModelMesh> meshes) : base(meshes)
         {
         }
-
-        public ModelMesh this[string meshName]
-        {
-            get
-            {
-                foreach (ModelMesh mesh in this)
-                    if (mesh.Name == meshName) return mesh;
-                throw new KeyNotFoundException("The model has no mesh named '" + meshName + "'.");
-            }
-        }
     }
 
     public sealed class ModelBoneCollection : ReadOnlyCollection<ModelBone>
     {
         internal ModelBoneCollection(IList<ModelBone> bones) : base(bones)
         {
-        }
-
-        public ModelBone this[string boneName]
-        {
-            get
-            {
-                foreach (ModelBone bone in this)
-                    if (bone.Name == boneName) return bone;
-                throw new KeyNotFoundException("The model has no bone named '" + boneName + "'.");
-            }
         }
     }
 

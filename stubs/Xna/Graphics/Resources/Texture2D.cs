@@ -1,5 +1,5 @@
 // Stand-in for XNA 4.0 textures (Texture, Texture2D, RenderTarget2D, RenderTargetUsage). A texture keeps its
-// size, format and pixel data (SetData/GetData as XNA's Color, packed int/uint or RGBA bytes) and writes a
+// size, format and pixel data (SetData as XNA's Color or packed int) and writes a
 // real JPEG of that data with System.Drawing. Nothing is uploaded or drawn.
 using System;
 using System.Drawing.Imaging;
@@ -67,53 +67,6 @@ namespace Microsoft.Xna.Framework.Graphics
                 CheckCount(ints.Length, pixels.Length);
                 for (int i = 0; i < pixels.Length; i++) pixels[i] = unchecked((uint)ints[i]);
             }
-            else if (array is uint[])
-            {
-                uint[] uints = (uint[])array;
-                CheckCount(uints.Length, pixels.Length);
-                Array.Copy(uints, pixels, pixels.Length);
-            }
-            else if (array is byte[])
-            {
-                byte[] bytes = (byte[])array;
-                CheckCount(bytes.Length, pixels.Length * 4);
-                Buffer.BlockCopy(bytes, 0, pixels, 0, pixels.Length * 4);
-            }
-            else
-            {
-                throw new ArgumentException("The type " + typeof(T).Name + " does not match the texture format " + Format + ".");
-            }
-        }
-
-        public void GetData<T>(T[] data) where T : struct
-        {
-            if (data == null) throw new ArgumentNullException("data");
-            uint[] pixels = Pixels;
-            object array = data;
-            if (array is Color[])
-            {
-                Color[] colors = (Color[])array;
-                CheckCount(colors.Length, pixels.Length);
-                for (int i = 0; i < pixels.Length; i++) colors[i] = Unpack(pixels[i]);
-            }
-            else if (array is int[])
-            {
-                int[] ints = (int[])array;
-                CheckCount(ints.Length, pixels.Length);
-                for (int i = 0; i < pixels.Length; i++) ints[i] = unchecked((int)pixels[i]);
-            }
-            else if (array is uint[])
-            {
-                uint[] uints = (uint[])array;
-                CheckCount(uints.Length, pixels.Length);
-                Array.Copy(pixels, uints, pixels.Length);
-            }
-            else if (array is byte[])
-            {
-                byte[] bytes = (byte[])array;
-                CheckCount(bytes.Length, pixels.Length * 4);
-                Buffer.BlockCopy(pixels, 0, bytes, 0, pixels.Length * 4);
-            }
             else
             {
                 throw new ArgumentException("The type " + typeof(T).Name + " does not match the texture format " + Format + ".");
@@ -168,11 +121,6 @@ namespace Microsoft.Xna.Framework.Graphics
         private static uint Pack(Color c)
         {
             return (uint)c.R | ((uint)c.G << 8) | ((uint)c.B << 16) | ((uint)c.A << 24);
-        }
-
-        private static Color Unpack(uint p)
-        {
-            return new Color((int)(p & 0xFF), (int)((p >> 8) & 0xFF), (int)((p >> 16) & 0xFF), (int)(p >> 24));
         }
     }
 
