@@ -9,7 +9,6 @@ namespace EasyStorage
         bool IsBusy { get; }
 
         event EventHandler<FileActionCompletedEventArgs> SaveCompleted;
-        event EventHandler<FileActionCompletedEventArgs> DeleteCompleted;
 
         void Save(string containerName, string fileName, FileAction saveAction);
         void Load(string containerName, string fileName, FileAction loadAction);

@@ -20,11 +20,9 @@ namespace EasyStorage
         /// <summary>True while a file action is running.</summary>
         public bool IsBusy { get { return pendingOperations > 0; } }
 
-        public event EventHandler DeviceSelected;
         public event EventHandler<SaveDevicePromptEventArgs> DeviceSelectorCanceled;
         public event EventHandler<SaveDevicePromptEventArgs> DeviceDisconnected;
         public event EventHandler<FileActionCompletedEventArgs> SaveCompleted;
-        public event EventHandler<FileActionCompletedEventArgs> DeleteCompleted;
 
         public void Initialize()
         {
@@ -34,10 +32,6 @@ namespace EasyStorage
         public void PromptForDevice()
         {
             isReady = true;
-            if (DeviceSelected != null)
-            {
-                DeviceSelected(this, EventArgs.Empty);
-            }
         }
 
         public void Save(string containerName, string fileName, FileAction saveAction)
@@ -94,11 +88,7 @@ namespace EasyStorage
 
         public void DeleteAsync(string containerName, string fileName, object userState)
         {
-            Exception error = Attempt(() => Delete(containerName, fileName));
-            if (DeleteCompleted != null)
-            {
-                DeleteCompleted(this, new FileActionCompletedEventArgs(error, userState));
-            }
+            Attempt(() => Delete(containerName, fileName));
         }
 
         /// <summary>The folder holding every container: ARCADECRAFT_SAVE_ROOT, else the user's data folder.</summary>
@@ -155,10 +145,5 @@ namespace EasyStorage
         public PlayerSaveDevice(PlayerIndex player)
         {
         }
-    }
-
-    /// <summary>A save device for files shared by all players.</summary>
-    public class SharedSaveDevice : SaveDevice
-    {
     }
 }
