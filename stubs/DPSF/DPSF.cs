@@ -165,14 +165,8 @@ namespace DPSF
             if (!IsInitialized || !Enabled)
                 return;
 
-            if (UpdatesPerSecond > 0)
-            {
-                mfTimeSinceLastUpdate += fElapsedTimeInSeconds;
-                if (mfTimeSinceLastUpdate + 0.0001f < 1f / UpdatesPerSecond)
-                    return;
-                fElapsedTimeInSeconds = mfTimeSinceLastUpdate;
-                mfTimeSinceLastUpdate = 0f;
-            }
+            if (!DPSFHelper.IsUpdateDue(UpdatesPerSecond, ref mfTimeSinceLastUpdate, ref fElapsedTimeInSeconds))
+                return;
 
             ParticleSystemEvents.Update(fElapsedTimeInSeconds);
             UpdateParticles(fElapsedTimeInSeconds);

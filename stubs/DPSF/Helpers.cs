@@ -24,6 +24,20 @@ namespace DPSF
     {
         private static readonly RandomNumbers mcRandom = new RandomNumbers();
 
+        // Adds the elapsed time to the time since the last update. True once 1/iUpdatesPerSecond has passed (at
+        // every call when it is 0), with fElapsedTimeInSeconds then holding the whole time since the last update.
+        internal static bool IsUpdateDue(int iUpdatesPerSecond, ref float fTimeSinceLastUpdate, ref float fElapsedTimeInSeconds)
+        {
+            if (iUpdatesPerSecond <= 0)
+                return true;
+            fTimeSinceLastUpdate += fElapsedTimeInSeconds;
+            if (fTimeSinceLastUpdate + 0.0001f < 1f / iUpdatesPerSecond)
+                return false;
+            fElapsedTimeInSeconds = fTimeSinceLastUpdate;
+            fTimeSinceLastUpdate = 0f;
+            return true;
+        }
+
         public static Color LerpColor(Color c1, Color c2, float fLerpAmount)
         {
             return new Color((int)MathHelper.Lerp(c1.R, c2.R, fLerpAmount), (int)MathHelper.Lerp(c1.G, c2.G, fLerpAmount),

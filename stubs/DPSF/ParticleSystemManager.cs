@@ -60,14 +60,8 @@ namespace DPSF
 
         public void UpdateAllParticleSystems(float fElapsedTimeInSeconds)
         {
-            if (UpdatesPerSecond > 0)
-            {
-                mfTimeSinceLastUpdate += fElapsedTimeInSeconds;
-                if (mfTimeSinceLastUpdate + 0.0001f < 1f / UpdatesPerSecond)
-                    return;
-                fElapsedTimeInSeconds = mfTimeSinceLastUpdate;
-                mfTimeSinceLastUpdate = 0f;
-            }
+            if (!DPSFHelper.IsUpdateDue(UpdatesPerSecond, ref mfTimeSinceLastUpdate, ref fElapsedTimeInSeconds))
+                return;
 
             mcQuadSystems.ForEach(s => s.Update(fElapsedTimeInSeconds));
             mcTextureCoordinatesSystems.ForEach(s => s.Update(fElapsedTimeInSeconds));
