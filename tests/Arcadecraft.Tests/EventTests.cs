@@ -158,14 +158,6 @@ namespace Arcadecraft.Tests
             Assert.InRange(salesmanSection.ReadDouble(), 37.5 * 18 - 5, 37.5 * 24);
         }
 
-        // Buys a one-cell machine of 1980 the store sells today into the storage room, as the store's YES does.
-        private static ArcadeMachineEntity Buy(ArcadecraftGame g)
-        {
-            Assert.True(GameDriver.AskToBuyMachine(g, GameDriver.MachinesOnSaleToday(g)[0]));
-            g.BuyMachineConfirmed(After(0));
-            return g.mArcadeRoom.mArcadeMachines[g.mArcadeRoom.mArcadeMachines.Count - 1];
-        }
-
         // Through the book-keeper's pages with Enter to the chapter's YES/NO page; Down picks NO; Enter answers.
         private static GameDriver Reply(GameDriver driver, ArcadecraftGame.eBookKeeperChapters chapter, bool yes)
         {
@@ -202,7 +194,7 @@ namespace Arcadecraft.Tests
             GameDriver driver = GameDriver.Create().StartNewGame("ARCADE");
             ArcadeMachineEntity machine = null;
             ArcadeRoom room = null;
-            driver.Then(g => { room = g.mArcadeRoom; machine = Buy(g); });
+            driver.Then(g => { room = g.mArcadeRoom; machine = g.mArcadeRoom.mArcadeMachines[GameDriver.BuyMachine(g, GameDriver.MachinesOnSaleToday(g)[0])]; });
             // Carried from the storage room to (4,6) and dropped, the machine is switched on.
             driver.SettleInTheArcade();
             driver.MoveGridSelectorTo(g => GameDriver.GridCellOf(machine)).Press(Keys.Enter)

@@ -302,16 +302,17 @@ namespace Arcadecraft.Tests
             return result.ToArray();
         }
 
-        // The store's own checks of money and storage room for a machine and, where they pass, its buy
-        // confirmation put up as the store's menu does; false where the store refuses.
-        public static bool AskToBuyMachine(ArcadecraftGame g, int storeIndex)
+        // Bought through the store's own checks of money and storage room, its buy confirmation put up as the
+        // store's menu does and its YES: the machine's index in the arcade room, or -1 where the store refuses.
+        public static int BuyMachine(ArcadecraftGame g, int storeIndex)
         {
             ArcadeMachineDefinition d = g.GetArcadeMachine_FromStoreIndex(storeIndex);
             int height = -1, width = -1;
             float rotation = 0, cost = 0;
-            if (!g.mStoreManager.DoesUserHaveEnoughMoneyAndSpaceInStorageToBuyGame(OneFrame, d, d.mCurrentPurchasePrice, ref height, ref width, ref rotation, ref cost)) return false;
+            if (!g.mStoreManager.DoesUserHaveEnoughMoneyAndSpaceInStorageToBuyGame(OneFrame, d, d.mCurrentPurchasePrice, ref height, ref width, ref rotation, ref cost)) return -1;
             g.ConfirmMachineToBuy(d, storeIndex, height, width, rotation, cost);
-            return true;
+            g.BuyMachineConfirmed(OneFrame);
+            return g.mArcadeRoom.mArcadeMachines.Count - 1;
         }
 
         // A machine added by the game's own debug spawn.

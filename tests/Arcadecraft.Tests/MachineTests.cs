@@ -242,9 +242,8 @@ namespace Arcadecraft.Tests
         // Buys a machine through the store's own checks and confirmation, into a free storage cell.
         private static void Buy(ArcadecraftGame g, int storeIndex)
         {
-            Assert.True(GameDriver.AskToBuyMachine(g, storeIndex));
+            Assert.NotEqual(-1, GameDriver.BuyMachine(g, storeIndex));
             g.mConfirmationDialog.Disable();
-            g.BuyMachineConfirmed(GameDriver.OneFrame);
             GameDriver.CloseDialogsAndRunTheSim(g);
         }
 

@@ -90,14 +90,6 @@ namespace Arcadecraft.Tests
             Assert.Contains("Sold '" + title + "' for $" + sellPrice.ToString("0,0.00"), text);
         }
 
-        // Bought as the store's YES does: the machine's index in the arcade room, or -1 where the store refuses.
-        private static int Buy(ArcadecraftGame g, int storeIndex)
-        {
-            if (!GameDriver.AskToBuyMachine(g, storeIndex)) return -1;
-            g.BuyMachineConfirmed(new GameTime());
-            return g.mArcadeRoom.mArcadeMachines.Count - 1;
-        }
-
         [Fact]
         public void StorePricesByAgeAndRefusesWhatCostsTooMuchOrHasNoRoom()
         {
@@ -126,7 +118,7 @@ namespace Arcadecraft.Tests
 
                 // Too little money: refused with the game's message, nothing bought.
                 g.SetCurrentCurrency(price - 1);
-                Assert.Equal(-1, Buy(g, index));
+                Assert.Equal(-1, GameDriver.BuyMachine(g, index));
                 Assert.Equal("You don't have enough money\nto buy this machine.", GameDriver.CurrentMessage(g));
                 Assert.Equal(price - 1, g.GetCurrentCurrency());
                 Assert.Empty(g.mArcadeRoom.mArcadeMachines);
@@ -136,12 +128,12 @@ namespace Arcadecraft.Tests
                 g.SetCurrentCurrency(10 * price);
                 for (int i = 0; i < 4; i++)
                 {
-                    Assert.Equal(i, Buy(g, index));
+                    Assert.Equal(i, GameDriver.BuyMachine(g, index));
                     Assert.True(g.mArcadeRoom.IsMachineInStorageRoom(i));
                 }
                 Assert.Equal(6 * price, g.GetCurrentCurrency());
                 for (int i = 0; i < 5 && g.IsMessageDialogEnabled(); i++) g.DisableMessageDialog(new GameTime());
-                Assert.Equal(-1, Buy(g, index));
+                Assert.Equal(-1, GameDriver.BuyMachine(g, index));
                 Assert.StartsWith("You don't have enough space in your\nstorage room", GameDriver.CurrentMessage(g));
                 Assert.Equal(6 * price, g.GetCurrentCurrency());
                 Assert.Equal(4, g.mArcadeRoom.mArcadeMachines.Count);
@@ -163,8 +155,8 @@ namespace Arcadecraft.Tests
                     foreach (int j in sale)
                         if (a == -1 && i != j && g.GetArcadeMachine_FromStoreIndex(i).mSequelCode != -1 && g.GetArcadeMachine_FromStoreIndex(i).mSequelCode == g.GetArcadeMachine_FromStoreIndex(j).mSequelCode) { a = i; b = j; }
                 Assert.NotEqual(-1, a);
-                first = g.mArcadeRoom.mArcadeMachines[Buy(g, a)];
-                second = g.mArcadeRoom.mArcadeMachines[Buy(g, b)];
+                first = g.mArcadeRoom.mArcadeMachines[GameDriver.BuyMachine(g, a)];
+                second = g.mArcadeRoom.mArcadeMachines[GameDriver.BuyMachine(g, b)];
             });
             driver.SettleInTheArcade();
             // The first goes onto the washroom square (2,2): it may stand there, but the washroom is blocked.
