@@ -152,12 +152,12 @@ namespace Arcadecraft.Tests
             BinaryReader salesmanSection = driver.ReadSaveSection("SALESMAN");
             Assert.Equal(0, salesmanSection.ReadInt32());
             double next = salesmanSection.ReadDouble();
-            Assert.InRange(next, 37.5 * 23, 37.5 * 48);
+            Assert.InRange(next, 37.5 * 24 - 5, 37.5 * 48);
             Assert.Equal(next, salesmanSection.ReadDouble());
             Assert.False(salesmanSection.ReadBoolean());
             Assert.Equal("GAME_COLLECTOR", salesmanSection.ReadString());
             Assert.Equal(homeIndex, salesmanSection.ReadInt32());
-            Assert.InRange(salesmanSection.ReadDouble(), 37.5 * 17, 37.5 * 24);
+            Assert.InRange(salesmanSection.ReadDouble(), 37.5 * 18 - 5, 37.5 * 24);
         }
 
         // Through the book-keeper's pages with Enter to the chapter's YES/NO page; Down picks NO; Enter answers.
@@ -260,7 +260,7 @@ namespace Arcadecraft.Tests
             Reply(driver, ArcadecraftGame.eBookKeeperChapters.BOOKKEEPER_SUPER_GAMER_RULES_AND_CONFIRMATION, false).Then(g =>
             {
                 Assert.Equal(SuperGamer.eSuperGamerState.SUPER_GAMER_TYPE__INVALID, g.GetSuperGamerState());
-                Assert.InRange(((TimeSpan)GameDriver.FieldValue(gamer, "mHighScore_REQUEST_Timer")).TotalSeconds, 37.5 * 19, 37.5 * 24);
+                Assert.InRange(((TimeSpan)GameDriver.FieldValue(gamer, "mHighScore_REQUEST_Timer")).TotalSeconds, 37.5 * 20 - 5, 37.5 * 24);
                 Assert.False(machine.DoesMachineHaveSuperGamerAttached());
                 // Asked again: YES empties the machine's coin box into the money and he plays it for 150 s.
                 gamer.Update(After(37.5 * 24));
@@ -277,7 +277,7 @@ namespace Arcadecraft.Tests
                 BinaryReader saved = SavedSection(driver, g, "SUPER_GAMER");
                 Assert.Equal((int)SuperGamer.eSuperGamerState.SUPER_GAMER_TYPE__PLAYING, saved.ReadInt32());
                 Assert.Equal(machine.GetMachineIndex(), saved.ReadInt32());
-                Assert.InRange(saved.ReadDouble(), 37.5 * 19, 37.5 * 24);
+                Assert.InRange(saved.ReadDouble(), 37.5 * 20 - 5, 37.5 * 24);
                 Assert.InRange(saved.ReadDouble(), 140, 150);
                 // His play ends after 150 s: a draw of 0.75 or more and he lost, with no popularity for the machine.
                 NextDraw(r => r >= 0.75);
