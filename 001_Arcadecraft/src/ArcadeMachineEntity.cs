@@ -2241,11 +2241,12 @@ namespace Arcadecraft
             }
 
 			// The coin box, damage, popularity and milestone sections are read or written after
-			// this entity's block even when that block failed, and this assignment replaces the
-			// earlier result. So a bad header or a caught exception does not, by itself, make the
-			// method return false. Each later section runs only while the previous one succeeded,
-			// which means the reader and writer must walk the sections in exactly this order.
-			result = mCoinBox.Serialize(reader, writer, version_number);
+			// this entity's block only when that block succeeded, so a bad header or a caught
+			// exception makes the method return false. Each later section runs only while the
+			// previous one succeeded, which means the reader and writer must walk the sections
+			// in exactly this order.
+			if (result)
+				result = mCoinBox.Serialize(reader, writer, version_number);
 			if (result)
 				result = mArcadeMachineDamageComponent.Serialize(reader, writer, version_number);
 			if (result)
