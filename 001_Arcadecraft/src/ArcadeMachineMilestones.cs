@@ -477,7 +477,10 @@ namespace Arcadecraft
             mMachinesPaidOffInfo.mPosition = mArcadeMachineEntity.Position;
             mMachinesPaidOffInfo.mPosition.Y += mMachinesPaidOffInfo.mMaxVerticalHeight;
             mMachinesPaidOffInfo.mCurrentRotation = 0.0f;
-            mMachinesPaidOffInfo.mDollarSignModel.Visibility = ObjectVisibility.Rendered;
+            if (mMachinesPaidOffInfo.mDollarSignModel != null)
+            {
+                mMachinesPaidOffInfo.mDollarSignModel.Visibility = ObjectVisibility.Rendered;
+            }
             mMachinesPaidOffInfo.mActiveTimer = TimeSpan.FromSeconds(MachinesPaidOffInfo.MAX_SECONDS_FOR_BEING_ACTIVE);
 
             ArcadecraftGame.Bookkeeper_SetCurrentMachineName(mArcadeMachineEntity.GetFakeGameTitle_FIXED());
@@ -657,7 +660,10 @@ namespace Arcadecraft
             mMachinesClassicInfo.mPosition = mArcadeMachineEntity.Position;
             mMachinesClassicInfo.mPosition.Y += mMachinesClassicInfo.mMaxVerticalHeight;
             mMachinesClassicInfo.mCurrentRotation = 0.0f;
-            mMachinesClassicInfo.mClassicSignModel.Visibility = ObjectVisibility.Rendered;
+            if (mMachinesClassicInfo.mClassicSignModel != null)
+            {
+                mMachinesClassicInfo.mClassicSignModel.Visibility = ObjectVisibility.Rendered;
+            }
             mMachinesClassicInfo.mActiveTimer = TimeSpan.FromSeconds(MachinesClassicInfo.MAX_SECONDS_FOR_BEING_ACTIVE);
 
             ArcadecraftGame.Bookkeeper_SetCurrentMachineName(mArcadeMachineEntity.GetFakeGameTitle_FIXED());
