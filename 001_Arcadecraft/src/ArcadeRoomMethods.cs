@@ -383,8 +383,8 @@ namespace Arcadecraft
                 oldest_machines[j] = _GetTheOldestAvailableMachineOnTheFloor(ref oldest_machines);
             }
 
-            // With no machines on the floor the array is empty, and this read throws.
-            int index_to_use = oldest_machines[0];
+            // With no machines on the floor the array is empty, and -1 is returned.
+            int index_to_use = (oldest_machines.Length > 0) ? oldest_machines[0] : -1;
             return index_to_use;
         }
         /// <summary>
@@ -603,7 +603,7 @@ namespace Arcadecraft
             // An index of -1, an index past the usable range, or an empty slot leaves the pending
             // sequel check unchanged.
             if (-1 == machine_index ||
-                machine_index >= mArcadeMachines.Count - 1 ||
+                machine_index >= mArcadeMachines.Count ||
                 null == mArcadeMachines[machine_index])
             {
                 return;
