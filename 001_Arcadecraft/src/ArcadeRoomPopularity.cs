@@ -316,12 +316,12 @@ namespace Arcadecraft
 					// Compute time left and re-arrange equation for y = mx + b form.
 					float max_time_in_grand_opening_mode_in_seconds = 600.0f;				// 10 Minutes = Seconds.
 					float max_increase_for_grand_opening_popularity = 0.10f;
-					// The slope is 0.10 / 150, about 0.000667 per second, over a 600 second
-					// window, so the bonus starts at 600 * 0.000667 = 0.4 and falls linearly to 0
+					// The slope is 0.10 / 600, about 0.000167 per second, over a 600 second
+					// window, so the bonus starts at 0.10 and falls linearly to 0
 					// as the timer runs out.
-					float slope = max_increase_for_grand_opening_popularity / 150.0f;
+					float slope = max_increase_for_grand_opening_popularity / max_time_in_grand_opening_mode_in_seconds;
 					// Since elapsed is 600 minus the time left, the next line reduces to time left
-					// * slope; with 300 seconds left, the bonus is 0.2.
+					// * slope; with 300 seconds left, the bonus is 0.05.
 					float elapsed_time_since_start = max_time_in_grand_opening_mode_in_seconds - (float)mArcadePopularity_GrandOpeningTimer.TotalSeconds;
 					mPopularityIncreaseForGrandOpening = (max_time_in_grand_opening_mode_in_seconds - elapsed_time_since_start) * slope;
 					new_arcade_popularity += (mPopularityIncreaseForGrandOpening);
@@ -338,9 +338,9 @@ namespace Arcadecraft
 				if(mArcadeRoom.mArcadeMachines.Count > 0)
 				{
 					float percent_broken_machines = ((float)num_broken_machines) / ((float)mArcadeRoom.mArcadeMachines.Count);
-					// The ratio is a fraction of at most 1, so a threshold of 20.0 means this
-					// branch never runs and mTooManyBrokenMachines stays false.
-					if(percent_broken_machines >= (20.0f))
+					// The ratio is a fraction of at most 1, so a threshold of 0.20 means this
+					// branch runs when at least a fifth of the machines are broken.
+					if(percent_broken_machines >= (0.20f))
 					{
 						mTooManyBrokenMachines = true;
 						new_arcade_popularity -= 0.1f;
@@ -356,9 +356,9 @@ namespace Arcadecraft
 				if(mArcadeRoom.mArcadeMachines.Count > 0)
 				{
 					float percent_expired_machines = ((float)num_expired_machines) / ((float)mArcadeRoom.mArcadeMachines.Count);
-					// The same holds here: the expired ratio never reaches 20.0, so this penalty
-					// and its warning never fire.
-					if(percent_expired_machines >= (20.0f))
+					// The same holds here: this penalty and its warning fire when at least a
+					// fifth of the machines have expired.
+					if(percent_expired_machines >= (0.20f))
 					{
 						mTooManyExpiredMachines = true;
 						new_arcade_popularity -= 0.1f;

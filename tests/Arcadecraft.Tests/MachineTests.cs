@@ -20,6 +20,13 @@ namespace Arcadecraft.Tests
 
         private static ArcadeMachineEntity Machine(ArcadecraftGame g, int index = 0) { return g.mArcadeRoom.mArcadeMachines[index]; }
 
+        // Its one machine broken is more than a fifth of the floor: the bookkeeper warns once, and the warning is closed.
+        private static GameDriver CloseTheBrokenMachinesWarning(GameDriver driver)
+        {
+            return driver.WaitFor(g => g.GetCurrentBookKeeperEnum() == ArcadecraftGame.eBookKeeperChapters.BOOKKEEPER_CHAPTER__TOO_MANY_BROKEN_MACHINES_WARNING)
+                         .Then(g => { Assert.True(g.mArcadeRoom.mArcadeRoomPopularity.mTooManyBrokenMachines); GameDriver.CloseDialogsAndRunTheSim(g); });
+        }
+
         // Holds a key down for some seconds (Space empties a coin box only while it is held).
         private static GameDriver Hold(GameDriver driver, Keys key, double seconds)
         {
@@ -110,7 +117,8 @@ namespace Arcadecraft.Tests
                       GameDriver.CloseDialogsAndRunTheSim(g);
                       Assert.False(Machine(g).IsActive());
                       before = g.GetCurrentCurrency();
-                  })
+                  });
+            CloseTheBrokenMachinesWarning(driver)
                   .Press(Keys.Tab).WaitFor(g => g.IsMachineInfoEnabled())
                   .Press(Keys.Enter).WaitFor(g => g.IsConfirmationDialogEnabled())
                   .Press(Keys.Down, Keys.Enter).WaitFor(g => !g.IsConfirmationDialogEnabled())
@@ -135,7 +143,7 @@ namespace Arcadecraft.Tests
         [Fact]
         public void RepairCostsFollowTheDamageAndNeedTheMoney()
         {
-            NewArcadeWithAMachine()
+            GameDriver driver = NewArcadeWithAMachine()
                 .Then(g =>
                 {
                     ArcadeMachineEntity m = Machine(g);
@@ -153,7 +161,8 @@ namespace Arcadecraft.Tests
                     m.HandleDamageToMachine(GameDriver.OneFrame, Damage.DAMAGE_TYPE__POWER_SUPPLY);
                     GameDriver.CloseDialogsAndRunTheSim(g);
                     g.SubtractMoney(g.GetCurrentCurrency() - 249.75f);
-                })
+                });
+            CloseTheBrokenMachinesWarning(driver)
                 // Short of the cost: a message, no confirmation, nothing taken.
                 .Press(Keys.Tab).WaitFor(g => g.IsMachineInfoEnabled())
                 .Press(Keys.Enter)
@@ -218,6 +227,7 @@ namespace Arcadecraft.Tests
                       // Less than a quarter in a box is not worth emptying.
                       Assert.True(m.IsValidTimeToEmptyCoinBox(false));
                   });
+            CloseTheBrokenMachinesWarning(driver);
             // A short hold takes a little out: still full, still off.
             Hold(driver, Keys.Space, 0.05)
                   .Then(g =>
