@@ -647,9 +647,9 @@ namespace Arcadecraft
         public bool DoesSaveGameExist()
         {
             string version_number = mSaveLoadManager.DoesSaveGameExist();
-            // The empty string, which means no save was found, also counts as existing here, since
-            // only the invalid identifier returns false.
-            return (version_number != INVALID_SAVE_FILE_IDENTIFIER);
+            // The empty string, which means no save was found, and the invalid identifier both
+            // return false.
+            return (version_number != INVALID_SAVE_FILE_IDENTIFIER && version_number != "");
         }
 
         public void Serialize(GameTime game_time, BinaryReader reader, BinaryWriter writer)
