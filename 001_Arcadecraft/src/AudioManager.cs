@@ -694,7 +694,7 @@ namespace Arcadecraft
             {
                 mJukebox.PickupMachine(arcade_machine);
             }
-            else
+            else if (arcade_machine != null)
             {
                 Play3DCue("MachinePickedUp", arcade_machine);
             } 
