@@ -32,7 +32,7 @@ namespace Arcadecraft
         private const float CHECKMARK_BOX_POS_Y = 0.587f;
         private const float CHECKMARK_POS_X = 0.908f;
         private const float CHECKMARK_POS_Y = 0.565f;
-        private const float TRANSPARNCY_FOR_UNSELECTED_ITEM = 255.0f;
+        private const float TRANSPARNCY_FOR_UNSELECTED_ITEM = 128.0f;
         /// <summary>
         /// The slider icon's X position, as a fraction of screen width, is interpolated between
         /// this value and the max value below. At volume 0.5 it lands at 0.783 of the width, which
