@@ -1495,7 +1495,10 @@ namespace Arcadecraft
 				chapter_was_enabled											= EnableChapter( ref mChapter_ArcadePopularityInfo, game_time );
 				// The arcade room info is turned on together with the dialog, and ChapterComplete
 				// toggles it again on accept. The two calls must stay paired.
-				ArcadecraftGame.ToggleArcadeRoomInfo();
+				if( chapter_was_enabled == true )
+				{
+					ArcadecraftGame.ToggleArcadeRoomInfo();
+				}
 			}
 			else if( mCurrentChapter_enum == ArcadecraftGame.eBookKeeperChapters.BOOKKEEPER_ARCADE_POPULARITY_INFO_REMINDER )
 			{

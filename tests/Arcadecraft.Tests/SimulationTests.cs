@@ -58,6 +58,29 @@ namespace Arcadecraft.Tests
             Assert.Equal(before - 500 - power, save.Money, 2);
         }
 
+        // Each month's summary asks for the popularity info, which shows once a year: a second asking in
+        // March opens neither its page nor the arcade's info.
+        [Fact]
+        public void ThePopularityInfoShownOnceThisYearLeavesTheArcadesInfoClosedWhenAskedAgain()
+        {
+            NewArcadeWithAMachine(GameDriver.Create())
+                .Then(g =>
+                {
+                    g.SetCurrentMonth(3);
+                    g.EnableBookKeeperDialog(Chapters.BOOKKEEPER_ARCADE_POPULARITY_INFO, GameDriver.OneFrame);
+                    Assert.True(g.IsArcadeRoomInfoEnabled());
+                })
+                .PressUntil(Keys.Enter, g => !g.IsBookKeeperDialogEnabled(), 60)
+                .Then(g =>
+                {
+                    Assert.False(g.IsArcadeRoomInfoEnabled());
+                    g.EnableBookKeeperDialog(Chapters.BOOKKEEPER_ARCADE_POPULARITY_INFO, GameDriver.OneFrame);
+                    Assert.False(g.IsBookKeeperDialogEnabled());
+                    Assert.False(g.IsArcadeRoomInfoEnabled());
+                })
+                .Run();
+        }
+
         [Fact]
         public void TheYearChangesAfterDecemberThroughTheBookKeeperAndTheSlate()
         {
