@@ -92,8 +92,11 @@ namespace Arcadecraft
         /// them, then input and snapping run, and the matrix is built last from the result.
         /// </summary>
         public void Update(GameTime game_time) {
-            // This flag is cleared at the start of every frame and set only by the name-entry
-            // branch. Later checks in the same frame see whether name entry chose the camera.
+            // This flag is cleared at the start of every frame and set by the name-entry branch,
+            // or kept by the main menu while it eases back from name entry. Later checks in the
+            // same frame see whether name entry chose the camera.
+            bool
+                was_name_entry = mLastCamStateWas_NAME_ENTRY;
             mLastCamStateWas_NAME_ENTRY = false;
 
             // The first matching branch wins. The debug camera overrides every scripted view, and
@@ -135,12 +138,14 @@ namespace Arcadecraft
             else if (ArcadecraftGame.GetGameState() == ArcadecraftGame.Actions.GAMESTATE_MAIN_MENU && !ArcadecraftGame.IsFreeCamActive())
             {
                 bool with_transition = false;
-                if (mLastCamStateWas_NAME_ENTRY)
+                if (was_name_entry)
                 {
                     with_transition = true;
                 }
 
                 SetGameCameraTo_MainMenu(game_time, with_transition);
+
+                mLastCamStateWas_NAME_ENTRY = with_transition && mIsTransitioningToPosition;
             }
 
             // Position and view target are stepped separately. They can finish on different frames
