@@ -1152,7 +1152,7 @@ namespace Arcadecraft{
                 // ------------------------------------------
                 // OPTION SELECTION - ON AVATARS PAGE
                 // ------------------------------------------
-                if (mCurrentDebugPage.mPageType == eDebugPageTypes.DEBUG_PAGE_TYPE__AVATARS)
+                else if (mCurrentDebugPage.mPageType == eDebugPageTypes.DEBUG_PAGE_TYPE__AVATARS)
                 {
                     if (OPTION__TOGGLE_LOADING_IN_FRIENDS_AVATARS == mCurrentDebugPage.mCurrentLine)
                     {
