@@ -1160,11 +1160,11 @@ namespace Arcadecraft
             {
                 if (mCurrentEnvironemnt == eEnvironments.ENVIRONMENT_1)
                 {
-                    mEnvironment_1.IsNeonEnabled();
+                    return mEnvironment_1.IsNeonEnabled();
                 }
                 else if (mCurrentEnvironemnt == eEnvironments.ENVIRONMENT_2)
                 {
-                    mEnvironment_2.IsNeonEnabled();
+                    return mEnvironment_2.IsNeonEnabled();
                 }
                 else
                 {
