@@ -1021,7 +1021,7 @@ namespace Arcadecraft
                 FileStream stream = null;
                 try
                 {
-                    stream = File.Open( GUI_DATA_FULL_PATH_SOURCE, FileMode.OpenOrCreate );
+                    stream = File.Open( GUI_DATA_FULL_PATH_SOURCE, FileMode.Create );
                 }
                 catch
                 {
@@ -1062,10 +1062,10 @@ namespace Arcadecraft
                                     temp_widget.mRight = b;
                                     ArcadecraftGame.mGUIManager.mGUIScreens[i].mWidgets[w] = temp_widget;
 
-                                    stream_writer.WriteLine( "    " + l );
-                                    stream_writer.WriteLine( "    " + r );
-                                    stream_writer.WriteLine( "    " + t );
-                                    stream_writer.WriteLine( "    " + b );
+                                    stream_writer.WriteLine( "    " + l.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
+                                    stream_writer.WriteLine( "    " + r.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
+                                    stream_writer.WriteLine( "    " + t.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
+                                    stream_writer.WriteLine( "    " + b.ToString( System.Globalization.CultureInfo.InvariantCulture ) );
                                 }
                                 stream_writer.WriteLine( "  }" );
                             }
