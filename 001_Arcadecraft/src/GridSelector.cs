@@ -1860,7 +1860,8 @@ namespace Arcadecraft
                         else if (grid_spaces_required == 2)
                         {
                             // 1x2 fit - need to make sure another grid space is available to the left or below
-                            if (this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[height_index, width_index + 1] == eGridType.GRID_TYPE__STORAGE)
+                            if (width_index + 1 < this.ArcadecraftGame.mEnvironmentManager.MAX_NUM_UNITS_WIDTH &&
+                                this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[height_index, width_index + 1] == eGridType.GRID_TYPE__STORAGE)
                             {
                                 rotation = 90;
                                 height = height_index;
@@ -1868,7 +1869,8 @@ namespace Arcadecraft
                                 is_valid_position_found = true;
                                 break;
                             }
-                            else if (this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[height_index + 1, width_index] == eGridType.GRID_TYPE__STORAGE)
+                            else if (height_index + 1 < this.ArcadecraftGame.mEnvironmentManager.MAX_NUM_UNITS_HEIGHT &&
+                                     this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[height_index + 1, width_index] == eGridType.GRID_TYPE__STORAGE)
                             {
                                 rotation = 0;
                                 height = height_index;
@@ -1894,7 +1896,7 @@ namespace Arcadecraft
 
         /// <summary>
         /// Searches from the given cell onward and writes back the coordinates of the first STORAGE
-        /// cell. The start width applies to every scanned row, not just the first. Only bare
+        /// cell. The start width applies only to the first row; later rows are scanned from 0. Only bare
         /// STORAGE counts; cells already holding stored items are skipped.
         /// </summary>
         public bool GetFirstAvailableStoragePosition(ref int starting_here_height, ref int starting_here_width)
@@ -1902,7 +1904,7 @@ namespace Arcadecraft
             // Check for a storage space from the indices provided to the end
             for (int height_index = starting_here_height; height_index < this.ArcadecraftGame.mEnvironmentManager.MAX_NUM_UNITS_HEIGHT; ++height_index)
             {
-                for (int width_index = starting_here_width; width_index < this.ArcadecraftGame.mEnvironmentManager.MAX_NUM_UNITS_WIDTH; ++width_index)
+                for (int width_index = (height_index == starting_here_height ? starting_here_width : 0); width_index < this.ArcadecraftGame.mEnvironmentManager.MAX_NUM_UNITS_WIDTH; ++width_index)
                 {
                     if (this.ArcadecraftGame.mEnvironmentManager.mArcadeRoomGridLayout[height_index, width_index] == eGridType.GRID_TYPE__STORAGE)
                     {
