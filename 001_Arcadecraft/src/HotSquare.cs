@@ -90,11 +90,12 @@ namespace Arcadecraft
         public void ReloadAfterEnviornmentChange()
         {
             SceneObject = ArcadecraftGame.mHotSquareSceneObj;
-            // LoadHotSquareModel is called but SceneObject is not reassigned here, so it stays
-            // null for this call and Disable below reads SceneObject.
+            // If missing, the model is loaded and SceneObject is taken again before Disable below
+            // reads it.
             if (SceneObject == null)       // shouldn't happen..
             {
                 ArcadecraftGame.LoadHotSquareModel();
+                SceneObject = ArcadecraftGame.mHotSquareSceneObj;
             }
 
             mCurrentHotSquarePlacement_GridWidth = 0;
