@@ -927,12 +927,12 @@ namespace Arcadecraft
                     (int)screen_pos_of_machine_position.Y );
 
                 // Project gives viewport pixels. Adding the window's desktop location, its left
-                // margin and the title bar height turns them into screen coordinates for the OS
+                // border and the title bar height turns them into screen coordinates for the OS
                 // cursor.
                 cursor_pos.X += ArcadecraftGame.mInputManager.mWindowForm.DesktopLocation.X;
                 cursor_pos.Y += ArcadecraftGame.mInputManager.mWindowForm.DesktopLocation.Y;
 
-                cursor_pos.X += ArcadecraftGame.mInputManager.mWindowForm.Margin.Left;
+                cursor_pos.X += (ArcadecraftGame.mInputManager.mWindowForm.Width - ArcadecraftGame.mInputManager.mWindowForm.ClientSize.Width) / 2;
                 cursor_pos.Y += ArcadecraftGame.mInputManager.mTitleBarHeight;
 
                 ArcadecraftGame.mInputManager.SetCursorPosition( cursor_pos );

@@ -871,11 +871,11 @@ namespace Arcadecraft
         {
             System.Drawing.Point cur_pos = System.Windows.Forms.Cursor.Position;
             // Converts screen coordinates to client coordinates using the window origin, the left
-            // margin and the title bar height. mWindowForm must already be set, because it is
+            // border and the title bar height. mWindowForm must already be set, because it is
             // dereferenced without a check.
             cur_pos.X -= mWindowForm.DesktopLocation.X;
             cur_pos.Y -= mWindowForm.DesktopLocation.Y;
-            cur_pos.X -= mWindowForm.Margin.Left;
+            cur_pos.X -= (mWindowForm.Width - mWindowForm.ClientSize.Width) / 2;
             cur_pos.Y -= mTitleBarHeight;
             return cur_pos;
         }
@@ -898,7 +898,7 @@ namespace Arcadecraft
             // origin and the current position can be subtracted directly.
             new_pos.X -= mWindowForm.DesktopLocation.X;
             new_pos.Y -= mWindowForm.DesktopLocation.Y;
-            new_pos.X -= mWindowForm.Margin.Left;
+            new_pos.X -= (mWindowForm.Width - mWindowForm.ClientSize.Width) / 2;
             new_pos.Y -= mTitleBarHeight;
             mMouseInfo.mMouseDownInitialPositionForDragging = new_pos;
         }
