@@ -759,6 +759,11 @@ namespace Arcadecraft
                 return;
             }
 
+            // These are widget ids of the close box on this GUI screen. A click on either one
+            // closes the panel instead of acting on the selected line.
+            const int CLOSE_BUTTON_1_WIDGET = 4;
+            const int CLOSE_BUTTON_2_WIDGET = 5;
+
             // The price is read once before input is handled. The left and right cycles both step
             // from this snapshot.
             float current_price_per_play = ArcadecraftGame.GetCurrentPricePerPlay(mCurrentMachineIndex);
@@ -823,7 +828,7 @@ namespace Arcadecraft
                     this.ArcadecraftGame.HideCursorDuringInput();
                 }
             }
-            else if (ArcadecraftGame.IsUsersInputRequest_RIGHT() == true || (ArcadecraftGame.GetLastWidgetClicked() != -1 && this.ArcadecraftGame.IsInitialMouseClick()))
+            else if (ArcadecraftGame.IsUsersInputRequest_RIGHT() == true || (ArcadecraftGame.GetLastWidgetClicked() != -1 && ArcadecraftGame.GetLastWidgetClicked() != CLOSE_BUTTON_1_WIDGET && ArcadecraftGame.GetLastWidgetClicked() != CLOSE_BUTTON_2_WIDGET && this.ArcadecraftGame.IsInitialMouseClick()))
             {
                 if (mCurrentFESelectorLine == (int)eMachineInfoOptions.OPTIONS_PRICE_PER_PLAY)
                 {
@@ -868,11 +873,6 @@ namespace Arcadecraft
                     if (ArcadecraftGame.GetLastWidgetClicked() == -1) { this.ArcadecraftGame.HideCursorDuringInput(); }
                 }
             }
-            // These are widget ids of the close box on this GUI screen. A click on either one
-            // closes the panel instead of acting on the selected line.
-            const int CLOSE_BUTTON_1_WIDGET = 4;
-            const int CLOSE_BUTTON_2_WIDGET = 5;
-
             // A mouse click on any widget counts as confirm, alongside Enter and the A button.
             // This block runs after the left and right handling, so one click can change the price
             // and then act on the selected line.
