@@ -433,7 +433,7 @@ namespace Arcadecraft
 
             mInvertXAxisMessageDisplayed = false;
 
-            // Reset runs inside this call and sets mMilestonesMenuOptionIndex to 3 or 4 before
+            // Reset runs inside this call and sets mMilestonesMenuOptionIndex to 3 before
             // that index is written. This avoids writing through the initial value of -1.
             ResetToPressStartScreen();
         }
@@ -623,7 +623,7 @@ namespace Arcadecraft
             mMilestonesMenuOptionIndex = 3;
             if (this.ArcadecraftGame.GetArcadeName() != "")
             {
-                mMilestonesMenuOptionIndex = 4;
+                mMilestonesMenuOptionIndex = 3;
             }
 
             if (this.ArcadecraftGame.IsTrialMode())
