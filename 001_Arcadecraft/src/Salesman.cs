@@ -115,9 +115,9 @@ namespace Arcadecraft
                 mRequestedMachineDefinition = this.ArcadecraftGame.GetArcadeMachineDefinition_FromGameTitle(game_title);
                 if (mRequestedMachineDefinition == null)
                 {
-                    // The state stays REQUESTING_TO_SELL here;
-                    // Update_CheckIfItsTimeForAGameToSellRequest resets it to idle because this
-                    // returns false.
+                    // Disable hides the avatar, resets the state to idle and schedules the next
+                    // offer normally.
+                    Disable();
                     return false;
                 }
 
@@ -222,9 +222,9 @@ namespace Arcadecraft
 
 
                 bool enabled = Enable(game_time);
-                // On failure the next check comes 5 seconds later; on success the next offer is
-                // scheduled normally.
-                if (!enabled)
+                // On failure the next check comes 5 seconds later, unless a later check was already
+                // scheduled; otherwise the next offer is scheduled normally.
+                if (!enabled && mSalesman_REQUEST_timer == TimeSpan.Zero)
                 {
                     // Set the state back, so we aren't keeping the pinger on when we haven't enabled the salesman.
                     mSalesmanState = eSalesmanState.SALESMAN_TYPE__INVALID;
