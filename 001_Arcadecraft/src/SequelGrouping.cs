@@ -211,21 +211,21 @@ namespace Arcadecraft
 			// appear on each file's first line.
 			successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_1_1, ref mGrid_1_1, "GRID 1:1" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_1_2, ref mGrid_1_2, "GRID 1:2" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_1_2, ref mGrid_1_2, "GRID 1:2" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_1_3, ref mGrid_1_3, "GRID 1:3" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_1_3, ref mGrid_1_3, "GRID 1:3" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_2_1, ref mGrid_2_1, "GRID 2:1" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_2_1, ref mGrid_2_1, "GRID 2:1" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_2_2, ref mGrid_2_2, "GRID 2:2" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_2_2, ref mGrid_2_2, "GRID 2:2" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_2_3, ref mGrid_2_3, "GRID 2:3" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_2_3, ref mGrid_2_3, "GRID 2:3" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_3_1, ref mGrid_3_1, "GRID 3:1" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_3_1, ref mGrid_3_1, "GRID 3:1" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_3_2, ref mGrid_3_2, "GRID 3:2" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_3_2, ref mGrid_3_2, "GRID 3:2" );
 			if( successful == true )
-				ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_3_3, ref mGrid_3_3, "GRID 3:3" );
+				successful = ParsePositionalChecks( SEQUEL_GROUPING_CHECKS_FULL_PATH__GRID_3_3, ref mGrid_3_3, "GRID 3:3" );
 
 			return successful;
 		}
@@ -263,6 +263,8 @@ namespace Arcadecraft
 
 				// read in all the checks for this positional check, and store the successful flag here.
 				successfully_read_in = _ReadInAllPositionalChecks( sr, ref positional_check );
+				if ( !successfully_read_in )
+					return successful;
 
 				// finish reading in the file and close it
 				sr.Close();
@@ -281,11 +283,11 @@ namespace Arcadecraft
 			bool successfully_read = false;
 			successfully_read = _ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingRightWall );
 			if( successfully_read == true )
-				_ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingFrontWall );
+				successfully_read = _ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingFrontWall );
 			if( successfully_read == true )
-				_ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingLeftWall );
+				successfully_read = _ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingLeftWall );
 			if( successfully_read == true )
-				_ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingRearWall );
+				successfully_read = _ReadInPositionalCheck( sr, positional_check.mCheckWithSourceMachineFacingRearWall );
 			return successfully_read;
 		}
 
@@ -857,7 +859,8 @@ namespace Arcadecraft
 							}
 							else
 							{
-								return ( mArcadeRoom.DoesGridSpaceTypeContainWall( vertical_target, horizontal_target ) == false );
+								if( mArcadeRoom.DoesGridSpaceTypeContainWall( vertical_target, horizontal_target ) == true )
+									return false;
 							}
 						}
 					}
