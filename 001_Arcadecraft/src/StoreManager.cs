@@ -683,9 +683,8 @@ namespace Arcadecraft
                 Console.WriteLine("{0} does not exist.", DEFINITIONS_FULL_PATH_SOURCE);
                 return false;
             }
-            // OpenOrCreate does not truncate. Output shorter than the old file would leave stale
-            // bytes at its end.
-            FileStream f = File.Open(DEFINITIONS_FULL_PATH_SOURCE, FileMode.OpenOrCreate);
+            // Create truncates the existing file, so no bytes from the old contents remain.
+            FileStream f = File.Open(DEFINITIONS_FULL_PATH_SOURCE, FileMode.Create);
             using (StreamWriter sw = new StreamWriter(f))
             {
                 string every_tab = "\t";
@@ -1645,11 +1644,10 @@ namespace Arcadecraft
 
             if (success)
             {
-                // Both sub-menus are serialized whenever the manager's own part succeeds. Only the
-                // CustomizeArcade result ends up returned, because the StoreMenu result is
-                // overwritten.
+                // The customize part is serialized only when the store menu's part succeeded.
                 success = mStoreMenu.Serialize(reader, writer, version_number);
-                success = mCustomizeArcade.Serialize(game_time, reader, writer, version_number);
+                if (success)
+                    success = mCustomizeArcade.Serialize(game_time, reader, writer, version_number);
 
             }
 
