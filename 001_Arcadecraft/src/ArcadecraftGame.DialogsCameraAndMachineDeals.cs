@@ -784,21 +784,21 @@ namespace Arcadecraft
 
             mAchievementManager.BuyMachineConfirmed();
 
-            bool is_income = false;
+            bool use_previous_month = false;
             string message;
             float income_earned;
 
             // The Christmas tree is bought like a machine but is kept out of the monthly summary.
             if (mBuyMachineInCue_Definition.mFakeGameTitle != CHRISTMAS_TREE_STRING)
             {
-                is_income = false;
+                use_previous_month = false;
                 // The cost is formatted with thousands separators for the current culture. For
                 // example, 1234.5 is shown as 1,234.50 in an English culture.
                 message = "Bought '" + mBuyMachineInCue_Definition.mFakeGameTitle + "' for $" + mBuyMachineInCue_Cost.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
                 RemoveUnsupportedCharsFromString(ref message);
 
                 income_earned = 0.0f;
-                AppendEventToMonthlySummary(is_income, message, mBuyMachineInCue_Cost, income_earned);
+                AppendEventToMonthlySummary(use_previous_month, message, mBuyMachineInCue_Cost, income_earned);
             }
 
             //Check if we should warn the user
@@ -881,12 +881,12 @@ namespace Arcadecraft
             EnableSimEngine();
             mGameTransitioners.mDisplay_MessageHasBeenSolved_Message = true;
 
-            bool is_income = false;
+            bool use_previous_month = false;
             string message = "Sold '" + mSellMachineInCue_Definition.mFakeGameTitle + "' for $" + mSellMachineInCue_SellPrice.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
             RemoveUnsupportedCharsFromString(ref message);
             // A sale is recorded with the sell price as income and a purchase price of 0.
             float purchase_price = 0.0f;
-            AppendEventToMonthlySummary(is_income, message, purchase_price, mSellMachineInCue_SellPrice);
+            AppendEventToMonthlySummary(use_previous_month, message, purchase_price, mSellMachineInCue_SellPrice);
         }
 
         public void SellMachineCanceled()
@@ -921,11 +921,11 @@ namespace Arcadecraft
             // Free repairs, such as a full coin box, are not added to the monthly summary.
             if (mRepairMachineInCue_RepairCost > 0.0f)
             {
-                bool is_income = false;
+                bool use_previous_month = false;
                 string message = "Repaired '" + machine_definition.mFakeGameTitle + "' for $" + mRepairMachineInCue_RepairCost.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
                 RemoveUnsupportedCharsFromString(ref message);
                 float income_earned = 0.0f;
-                AppendEventToMonthlySummary(is_income, message, mRepairMachineInCue_RepairCost, income_earned);
+                AppendEventToMonthlySummary(use_previous_month, message, mRepairMachineInCue_RepairCost, income_earned);
             }
             
             // The simulation is resumed here, because it stays paused while the repair prompt is

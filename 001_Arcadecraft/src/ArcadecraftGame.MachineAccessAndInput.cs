@@ -144,7 +144,7 @@ namespace Arcadecraft
                                 SelectAppropriateGridSelector();
 
                                 // Update the statistics information for the bookkeeper
-                                bool is_mining_event = false;
+                                bool use_previous_month = false;
                                 // Example: a title of Space Blaster bought for 1234.5 gives
                                 // "Bought 'Space Blaster' for $1,234.50".
                                 string event_description = "Bought '" + arcade_machine.mFakeGameTitle + "' for $" + cost_of_machine.ToString("0,0.00");
@@ -155,7 +155,7 @@ namespace Arcadecraft
                                 float money_made = 0.0f;
                                 // The purchase price is passed as the amount spent and zero as the
                                 // money made.
-                                AppendEventToMonthlySummary( is_mining_event, event_description, cost_of_machine, money_made );
+                                AppendEventToMonthlySummary( use_previous_month, event_description, cost_of_machine, money_made );
                             }
                         }
                         else

@@ -602,9 +602,9 @@ namespace Arcadecraft
                 this.ArcadecraftGame.SubtractMoney(amount);
 
                 // Update Monthly Summary Details
-                bool amount_is_negative = true;
-                // Summary entries for costs pass zero popularity.
-                float arcade_popularity = 0.0f;
+                bool use_previous_month = true;
+                // Costs are entered with no revenue.
+                float revenue_amount = 0.0f;
                 //
                 // Convert it to a string
                 string money_amount_str = amount.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
@@ -613,7 +613,7 @@ namespace Arcadecraft
                 this.ArcadecraftGame.RemoveUnsupportedCharsFromString(ref money_amount_str);
 
                 // money_amount_str
-                this.ArcadecraftGame.AppendEventToMonthlySummary(amount_is_negative, ("Rent: $" + money_amount_str), amount, arcade_popularity);
+                this.ArcadecraftGame.AppendEventToMonthlySummary(use_previous_month, ("Rent: $" + money_amount_str), amount, revenue_amount);
                 //
                 //
 
@@ -682,8 +682,8 @@ namespace Arcadecraft
                     this.ArcadecraftGame.END_OF_MONTH_CALCULATION_SetTotalCostOfMaintainingAllMachinesPerMonth();
 
                     // Update Monthly Summary Details
-                    bool amount_is_negative = true;
-                    float arcade_popularity = 0.0f;
+                    bool use_previous_month = true;
+                    float revenue_amount = 0.0f;
                     //
                     // Convert it to a string
                     string money_amount_str = amount.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
@@ -692,7 +692,7 @@ namespace Arcadecraft
                     this.ArcadecraftGame.RemoveUnsupportedCharsFromString(ref money_amount_str);
 
                     // money_amount_str
-                    this.ArcadecraftGame.AppendEventToMonthlySummary(amount_is_negative, ("Power Costs: $" + money_amount_str), amount, arcade_popularity);
+                    this.ArcadecraftGame.AppendEventToMonthlySummary(use_previous_month, ("Power Costs: $" + money_amount_str), amount, revenue_amount);
                     //
                     //
                 }
@@ -727,8 +727,8 @@ namespace Arcadecraft
                     this.ArcadecraftGame.SubtractMoney(amount);
 
                     // Update Monthly Summary Details
-                    bool amount_is_negative = true;
-                    float arcade_popularity = 0.0f;
+                    bool use_previous_month = true;
+                    float revenue_amount = 0.0f;
                     //
                     // Convert it to a string
                     string money_amount_str = amount.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
@@ -737,7 +737,7 @@ namespace Arcadecraft
                     this.ArcadecraftGame.RemoveUnsupportedCharsFromString(ref money_amount_str);
 
                     // money_amount_str
-                    this.ArcadecraftGame.AppendEventToMonthlySummary(amount_is_negative, ("Employee Salary: $" + money_amount_str), amount, arcade_popularity);
+                    this.ArcadecraftGame.AppendEventToMonthlySummary(use_previous_month, ("Employee Salary: $" + money_amount_str), amount, revenue_amount);
                     //
                     //
                 }
@@ -790,9 +790,9 @@ namespace Arcadecraft
                 this.ArcadecraftGame.SubtractMoney(amount);
 
                 // Update Monthly Summary Details
-                bool amount_is_negative = true;
+                bool use_previous_month = true;
                 // The loan payoff is a fixed amount and does not depend on any game state.
-                float arcade_popularity = 0.0f;
+                float revenue_amount = 0.0f;
                 //
                 // Convert it to a string
                 string money_amount_str = amount.ToString("0,0.00", System.Globalization.CultureInfo.CurrentCulture);
@@ -801,7 +801,7 @@ namespace Arcadecraft
                 this.ArcadecraftGame.RemoveUnsupportedCharsFromString(ref money_amount_str);
 
                 // money_amount_str
-                this.ArcadecraftGame.AppendEventToMonthlySummary(amount_is_negative, ("Loan of " + money_amount_str + " Paid off!"), amount, arcade_popularity);
+                this.ArcadecraftGame.AppendEventToMonthlySummary(use_previous_month, ("Loan of " + money_amount_str + " Paid off!"), amount, revenue_amount);
                 //
                 //
 
