@@ -538,7 +538,6 @@ namespace Arcadecraft
             }
 
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_INCREASE_POSITION_Y);
         }
@@ -564,7 +563,6 @@ namespace Arcadecraft
                 }
             }
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_GENRES_Y);
         }
@@ -578,7 +576,6 @@ namespace Arcadecraft
                 popularity_increases = 0.1f; //10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_UNDER_PRICING_Y);
         }
@@ -592,7 +589,6 @@ namespace Arcadecraft
                 popularity_increases = 0.1f;    //10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_EASY_DIFFICULTY_Y);
         }
@@ -605,7 +601,6 @@ namespace Arcadecraft
             // one set flag elsewhere.
             popularity_increases = mArcadeRoom.mArcadeRoomPopularity.mNumMachinesAgainstWall * 0.01f;
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_GOOD_LAYOUT_Y);
         }
@@ -682,7 +677,6 @@ namespace Arcadecraft
                 popularity_increases += 0.1f;//10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_SEASONAL_Y);
         }
@@ -696,7 +690,6 @@ namespace Arcadecraft
                 popularity_increases += 0.1f; //10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = false;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_CLASSICS_Y);
         }
@@ -710,7 +703,6 @@ namespace Arcadecraft
                 popularity_increases = 0.1f; //10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = true;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_BROKEN_MACHINES_Y);
         }
@@ -725,7 +717,6 @@ namespace Arcadecraft
                 popularity_increases = 0.1f; //10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = true;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_OVER_PRICING_Y);
         }
@@ -739,7 +730,6 @@ namespace Arcadecraft
                 popularity_increases = 0.1f; //10% for first set (one star)
             }
 
-            //temp_gapi
             bool star_is_red = true;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_HARD_DIFFICULTY_Y);
         }
@@ -752,7 +742,6 @@ namespace Arcadecraft
             // machines give 0.25.
             popularity_increases = mArcadeRoom.mArcadeRoomPopularity.mNumMachinesNotAgainstWall * 0.01f;
 
-            //temp_gapi
             bool star_is_red = true;
             _DrawStars(sprite_batch, star_is_red, popularity_increases, STARS_POSITION_X, STARS_FOR_BAD_LAYOUT_Y);
         }

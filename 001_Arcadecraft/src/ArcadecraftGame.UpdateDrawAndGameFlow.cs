@@ -325,7 +325,7 @@ namespace Arcadecraft
 
 
 
-            #region Confirmation Dialog (Roadmap Option #7)
+            #region Confirmation Dialog
             // A modal confirmation dialog still updates fading, audio and GUI so its animations
             // and sounds play, but the simulation below is held.
             if (IsConfirmationDialogEnabled())
@@ -339,7 +339,7 @@ namespace Arcadecraft
                 return;
             }
             #endregion
-            #region Message Dialog (Roadmap Option #8)
+            #region Message Dialog
             // Only one of these dialogs is updated per frame, in this priority order; unlike the
             // confirmation dialog, the frame carries on to the camera and simulation below.
             if (IsMessageDialogEnabled())
@@ -347,19 +347,19 @@ namespace Arcadecraft
                 mMessageDialog.Update(game_time);
             }
             #endregion
-            #region BookKeeper Menu (Roadmap Option #10)
+            #region BookKeeper Menu
             else if (IsBookKeeperDialogEnabled())
             {
                 mBookKeeper.Update(game_time);
             }
             #endregion
-            #region Employees Menu (Roadmap Option #11)
+            #region Employees Menu
             else if (IsEmployeesMenuEnabled())
             {
                 mEmployeesMenu.Update(game_time);
             }
             #endregion
-            #region Pause Menu (Roadmap Option #13)
+            #region Pause Menu
             else if (IsPauseMenuEnabled())
             {
                 mPauseMenu.Update(game_time);

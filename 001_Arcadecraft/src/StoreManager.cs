@@ -929,7 +929,7 @@ namespace Arcadecraft
         #endregion Definition Methods. (End)
 
         // ********************************************************************
-        #region AQZ: PIVOT   PIVOT   PIVOT   PIVOT   PIVOT   PIVOT   PIVOT   P
+        #region Store and Customize Methods
         // ********************************************************************
         public void UnloadContent()
         {
@@ -1654,6 +1654,6 @@ namespace Arcadecraft
 
             return success;
         }
-        #endregion AQZ: PIVOT   PIVOT   PIVOT   PIVOT   PIVOT   P      (End)
+        #endregion Store and Customize Methods. (End)
     }// class
 }
