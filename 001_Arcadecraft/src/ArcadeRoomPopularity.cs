@@ -338,12 +338,12 @@ namespace Arcadecraft
 				if(mArcadeRoom.mArcadeMachines.Count > 0)
 				{
 					float percent_broken_machines = ((float)num_broken_machines) / ((float)mArcadeRoom.mArcadeMachines.Count);
-					// The ratio is a fraction of at most 1, so a threshold of 0.20 means this
-					// branch runs when at least a fifth of the machines are broken.
-					if(percent_broken_machines >= (0.20f))
+					// The ratio is a fraction of at most 1 and the required percentage a whole
+					// number (20), so this branch runs when at least a fifth of the machines are broken.
+					if(percent_broken_machines >= (Globals.ARCADE__POPULARITY_TOTAL_PERCENTAGE_OF_BROKEN_MACHINES_REQUIRED / 100.0f))
 					{
 						mTooManyBrokenMachines = true;
-						new_arcade_popularity -= 0.1f;
+						new_arcade_popularity -= Globals.ARCADE__POPULARITY_DECREASE_PER_MONTH_FOR_BROKEN_MACHINES;
 						if(mWarningIssued_TooManyBrokenMachines == false)
 						{
 							mWarningIssued_TooManyBrokenMachines = true;
@@ -358,10 +358,10 @@ namespace Arcadecraft
 					float percent_expired_machines = ((float)num_expired_machines) / ((float)mArcadeRoom.mArcadeMachines.Count);
 					// The same holds here: this penalty and its warning fire when at least a
 					// fifth of the machines have expired.
-					if(percent_expired_machines >= (0.20f))
+					if(percent_expired_machines >= (Globals.ARCADE__POPULARITY_TOTAL_PERCENTAGE_OF_EXPIRED_MACHINES_REQUIRED / 100.0f))
 					{
 						mTooManyExpiredMachines = true;
-						new_arcade_popularity -= 0.1f;
+						new_arcade_popularity -= Globals.ARCADE__POPULARITY_DECREASE_PER_MONTH_FOR_EXPIRED_MACHINES;
 						if(mWarningIssued_TooManyExpiredMachines == false)
 						{
 							mWarningIssued_TooManyExpiredMachines = true;

@@ -629,7 +629,7 @@ namespace Arcadecraft
             pos.X -= dimensions.X;
             sprite_batch.DrawString(mFontToUse, str, pos, color);
 
-            str = "More than " + 20.0f.ToString("0.00", System.Globalization.CultureInfo.CurrentCulture)
+            str = "More than " + Globals.ARCADE__POPULARITY_TOTAL_PERCENTAGE_OF_BROKEN_MACHINES_REQUIRED.ToString("0.00", System.Globalization.CultureInfo.CurrentCulture)
                 + "% Broken Machines";
             ArcadecraftGame.RemoveUnsupportedCharsFromString(ref str);
             pos = new Vector2(DETAILS_MACHINES_BROKEN_INFO_X, DETAILS_MACHINES_BROKEN_INFO_Y);
@@ -654,7 +654,7 @@ namespace Arcadecraft
             pos.X -= dimensions.X;
             sprite_batch.DrawString(mFontToUse, str, pos, color);
 
-            str = "More than " + 20.0f.ToString("0.00", System.Globalization.CultureInfo.CurrentCulture)
+            str = "More than " + Globals.ARCADE__POPULARITY_TOTAL_PERCENTAGE_OF_EXPIRED_MACHINES_REQUIRED.ToString("0.00", System.Globalization.CultureInfo.CurrentCulture)
                 + "% Expired Machines";
             ArcadecraftGame.RemoveUnsupportedCharsFromString(ref str);
             pos = new Vector2(DETAILS_MACHINES_EXPIRED_INFO_X, DETAILS_MACHINES_EXPIRED_INFO_Y);
