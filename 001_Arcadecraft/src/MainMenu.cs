@@ -621,10 +621,6 @@ namespace Arcadecraft
 
             // Set Indicies for dynamic lines.
             mMilestonesMenuOptionIndex = 3;
-            if (this.ArcadecraftGame.GetArcadeName() != "")
-            {
-                mMilestonesMenuOptionIndex = 3;
-            }
 
             if (this.ArcadecraftGame.IsTrialMode())
             {
