@@ -600,11 +600,11 @@ namespace Arcadecraft
                                     int minor_version = reader.ReadInt32();
 
 
-                                    // For versions 1.0 and 1.1 the environment field is not read
-                                    // here and ENVIRONMENT_1 is returned. Only other versions have
-                                    // their stored value cast back to the enum.
-                                    if (major_version == 1 && minor_version == 0 ||
-                                        major_version == 1 && minor_version == 1)
+                                    // For version 1.0 the environment field is not read here and
+                                    // ENVIRONMENT_1 is returned. Other versions, such as the 1.1
+                                    // that SaveGame writes, have their stored value cast back to
+                                    // the enum.
+                                    if (major_version == 1 && minor_version == 0)
                                     {
                                         current_enviornment = EnvironmentManager.eEnvironments.ENVIRONMENT_1;
                                     }
